@@ -1,0 +1,19 @@
+using System;
+using System.IO;
+
+namespace Lanvifen.Equipment.IO {
+    public class StorageEventArgs : EventArgs {
+        public DriveInfo Drive { get; private set; }
+        public StorageMonitor.StorageEventType EventType { get; private set; }
+
+        public StorageEventArgs(DriveInfo drive) {
+            this.Drive = drive;
+            this.EventType = StorageMonitor.StorageEventType.None;
+        }
+
+        public StorageEventArgs(DriveInfo drive, StorageMonitor.StorageEventType evtType) {
+            this.Drive = drive;
+            this.EventType = evtType;
+        }
+    }
+}

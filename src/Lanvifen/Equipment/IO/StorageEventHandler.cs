@@ -1,0 +1,3 @@
+namespace Lanvifen.Equipment.IO
+{
+	public delegate void StorageEventHandler(object sender, StorageEventArgs args);}
