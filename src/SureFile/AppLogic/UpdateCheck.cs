@@ -12,6 +12,9 @@ using System.Linq;
 using System.Text;
 using Lanvifen.Equipment.Web;
 using Lanvifen.Equipment;
+using Config = Lanvifen.Equipment.Config;
+using Log = Lanvifen.Equipment.Log;
+using Util = Lanvifen.Equipment.Util;
 
 namespace SureFile.AppLogic
 {

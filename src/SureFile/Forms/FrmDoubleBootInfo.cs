@@ -5,6 +5,7 @@
 using System;
 using System.Windows.Forms;
 using Lanvifen.Equipment;
+using Util = Lanvifen.Equipment.Util;
 
 namespace SureFile.Forms
 {

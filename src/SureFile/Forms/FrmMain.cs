@@ -429,7 +429,7 @@ namespace SureFile.Forms
                 chkFormatedMediaOnly.Checked = CurrentConfig.IsFormatedMediaOnly;
                 // The two radio buttons are set from the same enum, so exactly one is checked for
                 // the two values the code compares.
-                rdoAutoTransfer.Checked = (CurrentConfig.TransferMode == CurrentConfig.TransferModeEnum.Automatic ? true : false);
+                rdoAutoTransfer.Checked = (CurrentConfig.TransferMode == CurrentConfig.TransferModeEnum.Auto ? true : false);
                 rdoManualTransfer.Checked = (CurrentConfig.TransferMode == CurrentConfig.TransferModeEnum.Manual ? true : false);
                 chkAutoEject.Checked = CurrentConfig.IsAutoEject;
                 chkMonitorFolder.Checked = CurrentConfig.IsMonitorFolder;
@@ -663,7 +663,7 @@ namespace SureFile.Forms
                 CurrentConfig.IsFormatedMediaOnly =  chkFormatedMediaOnly.Checked;
                 // Automatic only when its radio button is checked; every other state, including
                 // neither checked, is stored as Manual.
-                CurrentConfig.TransferMode = (rdoAutoTransfer.Checked ? CurrentConfig.TransferModeEnum.Automatic :CurrentConfig.TransferModeEnum.Manual);
+                CurrentConfig.TransferMode = (rdoAutoTransfer.Checked ? CurrentConfig.TransferModeEnum.Auto :CurrentConfig.TransferModeEnum.Manual);
                 CurrentConfig.IsAutoEject = chkAutoEject.Checked;
                 CurrentConfig.IsMonitorFolder = chkMonitorFolder.Checked;
                 CurrentConfig.MonitoringFolderPath =  txtMonitorFolder.Text.Trim();

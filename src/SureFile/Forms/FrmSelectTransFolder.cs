@@ -8,6 +8,7 @@
 using System;
 using System.Windows.Forms;
 using Lanvifen.Equipment;
+using Config = Lanvifen.Equipment.Config;
 
 namespace SureFile.Forms
 {

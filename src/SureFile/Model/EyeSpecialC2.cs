@@ -1,10 +1,8 @@
 using System;
 using System.Xml.Serialization;
 using SureFile.AppLogic;
-using SureFile.Logic;
 using SureFile.Model;
 using System.Drawing.Drawing2D;
-using Lanvifen.Equipment.Imaging;
 using Lanvifen.Equipment.Util;
 
 namespace SureFile.Model

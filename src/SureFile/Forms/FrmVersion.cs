@@ -1,0 +1,11 @@
+using System.Windows.Forms;
+
+namespace SureFile.Forms
+{
+    public partial class FrmVersion : Form
+    {
+        public FrmVersion()
+        {
+        }
+    }
+}
