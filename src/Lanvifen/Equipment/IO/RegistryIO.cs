@@ -192,7 +192,7 @@ namespace Lanvifen.Equipment.IO
                 if (!ret) {
                     ret = true;
                     foreach (var regkey in key.GetSubKeyNames()) {
-                        if (regkey.Contains("Config")) ret = false;
+                        if (regkey.ToUpperInvariant().Contains("CONFIG")) ret = false; // key names are case-insensitive (Mono lists them lower-case)
                     }
                 }
                 key.Close();

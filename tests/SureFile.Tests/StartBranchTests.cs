@@ -1,0 +1,185 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Lanvifen.Equipment.Config;
+using Lanvifen.Equipment.IO;
+using Microsoft.Win32;
+using SureFile.Forms;
+using Xunit;
+
+namespace SureFile.Tests
+{
+    // Start-up branches of Program.Main (issue 7). They share HKCU, HKLM and the static settings.
+    [Collection("StartBranches")]
+    public class StartBranchTests
+    {
+        static readonly Type ProgramType = typeof(FrmMain).Assembly.GetType("SureFile.Program");
+        const string OldKey = @"Software\Garrelix\SureFile\App\Config";
+        const string NewKey = @"Software\Garrelix\SureFileIntegrate\App\Config";
+
+        static StartBranchTests()
+        {
+            // HKLM of this process goes to a temp store unless it was opened already.
+            if (Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH") == null)
+                Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Temp("hklm"));
+            // The settings key, as Main sets it before any branch.
+            RegistryIO.BaseKey = @"HKEY_CURRENT_USER\Software\";
+            RegistryIO.CompanyNameKey = @"Garrelix\";
+            RegistryIO.AppNameKey = @"SureFileIntegrate\";
+        }
+
+        static string Temp(string name)
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "sf-start-" + name + "-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+
+        static void RunSta(Action action)
+        {
+            Exception error = null;
+            var t = new Thread(() => { try { action(); } catch (Exception e) { error = e; } });
+            t.SetApartmentState(ApartmentState.STA);
+            t.Start();
+            Assert.True(t.Join(60000), "timed out");
+            if (error != null) throw new Exception("failed on the UI thread", error);
+        }
+
+        [Fact]
+        public void FirstStart_HandoverTakesOverEarlierSettingsButNotFolders()
+        {
+            var before = RegistryIO.ReadRegistryValues(NewKey);
+            try
+            {
+                using (var old = Registry.CurrentUser.CreateSubKey(OldKey))
+                {
+                    old.SetValue("PaddingDigit", "7");
+                    old.SetValue("TransferFolderPath", "/tmp/old-transfer");
+                    old.SetValue("DefLog", "/tmp/old-log");
+                    old.SetValue("IsOutputLog", "True");
+                }
+                RunSta(() =>
+                {
+                    using (var frm = new FrmHandover())
+                    {
+                        frm.Show();
+                        ((Button)frm.Controls["btnYes"]).PerformClick();
+                        Assert.False(frm.Visible);
+                    }
+                });
+
+                CurrentConfig.LoadRegistory();
+                Assert.Equal("7", CurrentConfig.PaddingDigit);
+                Assert.Equal("/tmp/old-transfer", CurrentConfig.TransferFolderPath);
+                Assert.NotEqual("/tmp/old-log", CurrentConfig.DefaultLogDirectory);
+                using (var key = Registry.CurrentUser.OpenSubKey(NewKey))
+                {
+                    Assert.Equal("True", key.GetValue("handoveredFlg"));
+                    Assert.Null(key.GetValue("IsOutputLog"));
+                }
+                // The version info keeps the next start from rebuilding over the taken-over values.
+                Assert.False(RegistryIO.RegistOrganize(CurrentConfig.AppUpdateCheckURL));
+            }
+            finally
+            {
+                Registry.CurrentUser.DeleteSubKeyTree(@"Software\Garrelix\SureFile", false);
+                Registry.CurrentUser.DeleteSubKeyTree(NewKey, false);
+                RegistryIO.WriteRegistryValues(NewKey, before);
+                CurrentConfig.LoadRegistory();
+            }
+        }
+
+        [Fact]
+        public void SecondInstance_ShowsDoubleBootInfoAndEnds()
+        {
+            var name = Thread.CurrentThread.CurrentCulture.Name == "ja-JP" ? CurrentConfig.SystemNm_jp : CurrentConfig.SystemNm_en;
+            var logFile = Path.Combine(CurrentConfig.DefaultLogDirectory, DateTime.Now.ToString("yyyyMMdd") + ".log");
+            Form shown = null;
+            using (var mutex = new Mutex(false, name))
+            {
+                Assert.True(mutex.WaitOne(0, false));
+                EventHandler close = (s, e) =>
+                {
+                    shown = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f is FrmDoubleBootInfo);
+                    shown?.Close();
+                };
+                RunSta(() =>
+                {
+                    Application.Idle += close;
+                    try { ProgramType.GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null); }
+                    finally { Application.Idle -= close; }
+                });
+                mutex.ReleaseMutex();
+            }
+            Assert.NotNull(shown);
+            var message = (string)typeof(FrmMain).Assembly.GetType("SureFile.Properties.Resources")
+                .GetProperty("Message_DoubleBoot", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            Assert.Contains(message, File.ReadAllText(logFile));
+        }
+
+        [Fact]
+        public void Rebuild_WithoutSettingsFileStopsWithLoggedError()
+        {
+            // A child process: Main reads the switches from its own command line and its own HOME.
+            var home = Temp("home");
+            // Windows always has the Run key; RegistOrganize's clean-up opens it.
+            Directory.CreateDirectory(Path.Combine(home, ".mono/registry/CurrentUser/Software/Microsoft/Windows/CurrentVersion/Run"));
+            var psi = new ProcessStartInfo("mono", "\"" + typeof(FrmMain).Assembly.Location + "\" /C")
+            {
+                UseShellExecute = false,
+                WorkingDirectory = home,
+            };
+            psi.EnvironmentVariables["HOME"] = home;
+            psi.EnvironmentVariables["MONO_IOMAP"] = "all";
+            using (var p = Process.Start(psi))
+            {
+                if (!p.WaitForExit(60000)) { p.Kill(); Assert.Fail("the program did not stop"); }
+            }
+            var log = string.Concat(Directory.GetFiles(Path.Combine(home, ".local/share/SureFile/log")).Select(File.ReadAllText));
+            Assert.Contains("有効なレジストリが存在しません。設定ファイルをドキュメントフォルダ下に配置後再起動してください。", log);
+            Assert.DoesNotContain("アプリケーション開始", log);
+        }
+
+        // Entries: path W (WOW6432Node) or N (native), DisplayVersion, InstallDate; "" for none.
+        [Theory]
+        [InlineData(true, "")]                                              // nothing installed: 3.0.0
+        [InlineData(false, "N,2.5.1,20200101")]                             // only one path, major 2
+        [InlineData(true, "N,10.0,20200101")]                               // major parsed as a number
+        [InlineData(true, "W,2.0,20200101;N,3.1,20210101")]                 // the later date wins
+        [InlineData(false, "W,2.0,20210101;N,3.1,20200101")]
+        [InlineData(false, "W,2.0,20200101;N,3.1,20200101")]                // same date: WOW6432Node wins
+        [InlineData(true, "N,2.0,20200101;N,3.0,20200102")]                 // latest within one path
+        [InlineData(false, "N,3.1 beta,20210101;N,2.9,20200101")]           // bad version is no hit
+        [InlineData(false, "N,3.1,99999999;N,2.9,20200101")]                // bad date is no hit
+        [InlineData(true, "N,3.1,")]                                        // no date: no hit, default
+        [InlineData(false, "N,.5,20200101")]                                // major does not parse
+        public void WlsdMonitorVersion_PicksNewestValidEntry(bool expected, string entries)
+        {
+            var paths = new[] { @"SOFTWARE\WOW6432Node\Microsoft\Windows\CurrentVersion\Uninstall", @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall" };
+            var made = entries.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries).Select((e, i) =>
+            {
+                var f = e.Split(',');
+                var sub = (f[0] == "W" ? paths[0] : paths[1]) + @"\SureFileTest" + i;
+                using (var key = Registry.LocalMachine.CreateSubKey(sub))
+                {
+                    key.SetValue("DisplayName", i % 2 == 0 ? "WLSDMonitor" : "wlsdmonitor");
+                    key.SetValue("DisplayVersion", f[1]);
+                    if (f[2] != "") key.SetValue("InstallDate", f[2]);
+                }
+                return sub;
+            }).ToList();
+            try
+            {
+                Assert.Equal(expected, (bool)ProgramType.GetMethod("GetWlsdMonitorVersion").Invoke(null, null));
+            }
+            finally
+            {
+                made.ForEach(sub => Registry.LocalMachine.DeleteSubKeyTree(sub, false));
+            }
+        }
+    }
+}
