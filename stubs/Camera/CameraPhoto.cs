@@ -1,5 +1,5 @@
 /*
- * Stand-in for the dental camera that writes the photos SureFile imports (EyeSpecial C-II to C-VI).
+ * Stand-in for the dental camera that writes the photos SureFile imports.
  * It writes a JPEG whose Exif block carries what ImportList.GetListDetail and MakerNoteDetail.Decode
  * read: ImageDescription/Make/Model (270-272), DateTime (306), DateTimeOriginal (36867) and the
  * MakerNote (37500). The maker note has a plain header (major/minor version, 8-character serial,
