@@ -65,10 +65,10 @@ namespace Camera
             File.WriteAllBytes(path, _Jpeg(note));
         }
 
-        /// <summary>Writes a card: DCIM/100SHOFU with two patients, a photo without ID, a .mif with its .mov and another camera's .JPG.</summary>
+        /// <summary>Writes a card: DCIM/100CAMERA with two patients, a photo without ID, a .mif with its .mov and another camera's .JPG.</summary>
         public static void MakeCard(string dir)
         {
-            string d = Path.Combine(dir, "DCIM", "100SHOFU");
+            string d = Path.Combine(dir, "DCIM", "100CAMERA");
             Directory.CreateDirectory(d);
             var day = new DateTime(2026, 12, 1, 10, 0, 0);
             new CameraPhoto { PatientId = "1001", PatientName = "山田 太郎", PatientBirthday = "19800115", PatientGender = "M", Captured = day.AddSeconds(1) }.Save(Path.Combine(d, "IMG_0001.JPG"));

@@ -15,7 +15,7 @@ namespace Camera
                 return 2;
             }
             CameraPhoto.MakeCard(args[0]);
-            Console.WriteLine("card written: " + System.IO.Path.Combine(args[0], "DCIM", "100SHOFU"));
+            Console.WriteLine("card written: " + System.IO.Path.Combine(args[0], "DCIM", "100CAMERA"));
             return 0;
         }
     }
