@@ -14,6 +14,9 @@ using Xunit;
 namespace SureFile.Tests
 {
     // Start-up branches of Program.Main (issue 7). They share HKCU, HKLM and the static settings.
+    [CollectionDefinition("StartBranches", DisableParallelization = true)]
+    public class StartBranchCollection { }
+
     [Collection("StartBranches")]
     public class StartBranchTests
     {
@@ -121,27 +124,67 @@ namespace SureFile.Tests
             Assert.Contains(message, File.ReadAllText(logFile));
         }
 
+        /// <summary>
+        /// Runs mono SureFile.exe with its own HOME and start folder (Main reads the switches from its
+        /// own command line) until it ends or its log holds <paramref name="until"/>; returns the log.
+        /// </summary>
+        static string RunProgram(string args, string settings, string until)
+        {
+            var home = Temp("home");
+            // Windows always has the Run key; the rebuild's clean-up opens it.
+            Directory.CreateDirectory(Path.Combine(home, ".mono/registry/CurrentUser/software/microsoft/windows/currentversion/run"));
+            if (settings != null)
+            {
+                Directory.CreateDirectory(Path.Combine(home, @"GARRELIX\SureFile"));
+                File.WriteAllText(Path.Combine(home, @"GARRELIX\SureFile", "defconf.sfst"), "<?xml version=\"1.0\"?><SureFileSetting>" + settings + "</SureFileSetting>");
+            }
+            var psi = new ProcessStartInfo("mono", "\"" + typeof(FrmMain).Assembly.Location + "\" " + args) { UseShellExecute = false, WorkingDirectory = home };
+            psi.EnvironmentVariables["HOME"] = home;
+            var logDir = Path.Combine(home, ".local/share/SureFile/log");
+            var log = "";
+            using (var p = Process.Start(psi))
+            {
+                for (int i = 0; i < 600 && !p.HasExited && (until == null || !log.Contains(until)); i++)
+                {
+                    Thread.Sleep(100);
+                    if (Directory.Exists(logDir))
+                        log = string.Concat(Directory.GetFiles(logDir).Select(f => new StreamReader(new FileStream(f, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)).ReadToEnd()));
+                }
+                if (!p.HasExited) p.Kill();
+                p.WaitForExit();
+            }
+            return string.Concat(Directory.GetFiles(logDir).Select(File.ReadAllText));
+        }
+
         [Fact]
         public void Rebuild_WithoutSettingsFileStopsWithLoggedError()
         {
-            // A child process: Main reads the switches from its own command line and its own HOME.
-            var home = Temp("home");
-            // Windows always has the Run key; RegistOrganize's clean-up opens it.
-            Directory.CreateDirectory(Path.Combine(home, ".mono/registry/CurrentUser/Software/Microsoft/Windows/CurrentVersion/Run"));
-            var psi = new ProcessStartInfo("mono", "\"" + typeof(FrmMain).Assembly.Location + "\" /C")
-            {
-                UseShellExecute = false,
-                WorkingDirectory = home,
-            };
-            psi.EnvironmentVariables["HOME"] = home;
-            psi.EnvironmentVariables["MONO_IOMAP"] = "all";
-            using (var p = Process.Start(psi))
-            {
-                if (!p.WaitForExit(60000)) { p.Kill(); Assert.Fail("the program did not stop"); }
-            }
-            var log = string.Concat(Directory.GetFiles(Path.Combine(home, ".local/share/SureFile/log")).Select(File.ReadAllText));
+            var log = RunProgram("/C", null, null);
             Assert.Contains("有効なレジストリが存在しません。設定ファイルをドキュメントフォルダ下に配置後再起動してください。", log);
             Assert.DoesNotContain("アプリケーション開始", log);
+        }
+
+        [Fact]
+        public void Switches_LKeepsDebugLogWhenTheSettingsSayRelease()
+        {
+            var log = RunProgram("/l /EN", "<LogLevel>1</LogLevel><FirstStartDelayTime>0</FirstStartDelayTime>", "イベント：メインフォームロード");
+            Assert.Contains("[DBG]:イベント：メインフォームロード", log);
+        }
+
+        [Fact]
+        public void LogOff_QuitsTheProgram()
+        {
+            RunSta(() =>
+            {
+                using (var frm = new FrmMain())
+                {
+                    var icon = (NotifyIcon)typeof(FrmMain).GetField("notifyIcon", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(frm);
+                    Assert.True(icon.Visible);
+                    typeof(FrmMain).GetMethod("SystemEvents_SessionEnding", BindingFlags.NonPublic | BindingFlags.Instance)
+                        .Invoke(frm, new object[] { null, new SessionEndingEventArgs(SessionEndReasons.Logoff) });
+                    Assert.False(icon.Visible);
+                }
+            });
         }
 
         // Entries: path W (WOW6432Node) or N (native), DisplayVersion, InstallDate; "" for none.
