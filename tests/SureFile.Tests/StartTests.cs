@@ -26,7 +26,7 @@ namespace SureFile.Tests
                 "<?xml version=\"1.0\"?><SureFileSetting><FirstStartDelayTime>0</FirstStartDelayTime></SureFileSetting>");
             Directory.CreateDirectory(Path.Combine(home, ".mono/registry/CurrentUser/software/microsoft/windows/currentversion/run"));
 
-            string first = StartUntilMainFormLoads(home, work, "");
+            string first = StartUntilMainFormLoads(home, work);
             Assert.Contains("読み込めるレジストリが存在しません。設定ファイルから設定を読み直します。", first);
             Assert.Contains("アプリケーション開始", first);
             Assert.Contains("SureFile取込監視を開始します。", first);
@@ -34,7 +34,7 @@ namespace SureFile.Tests
             Assert.Matches(new Regex("name=\"FirstStartDelayTime\"\\s+type=\"string\">0<"), config);
             Assert.True(Directory.Exists(Path.Combine(home, ".local/share/SureFile/Import")));
 
-            string second = StartUntilMainFormLoads(home, work, first);
+            string second = StartUntilMainFormLoads(home, work);
             Assert.DoesNotContain("設定ファイルから設定を読み直します", second);
             Assert.Contains("SureFile取込監視を開始します。", second);
         }
@@ -48,17 +48,18 @@ namespace SureFile.Tests
 
         /// <summary>
         /// Runs the program with /L (debug log) until FrmMain_Load has run, then ends it; returns
-        /// the log lines it wrote after <paramref name="before"/>.
+        /// the log lines this start wrote.
         /// </summary>
-        private static string StartUntilMainFormLoads(string home, string work, string before)
+        private static string StartUntilMainFormLoads(string home, string work)
         {
+            string logDir = Path.Combine(home, ".local/share/SureFile/log");
+            string before = ReadLog(logDir);
             var info = new ProcessStartInfo("mono", "\"" + Path.Combine(ExeDir, "SureFile.exe") + "\" /L")
             {
                 WorkingDirectory = work,
                 UseShellExecute = false,
             };
             info.EnvironmentVariables["HOME"] = home;
-            string logDir = Path.Combine(home, ".local/share/SureFile/log");
             string log = "";
             using (Process process = Process.Start(info))
             {
@@ -67,9 +68,13 @@ namespace SureFile.Tests
                     for (int i = 0; i < 600 && !log.Contains("イベント：メインフォームロード") && !process.HasExited; i++)
                     {
                         Thread.Sleep(100);
-                        log = Directory.Exists(logDir)
-                            ? string.Concat(Directory.GetFiles(logDir).Select(ReadShared)).Substring(before.Length)
-                            : "";
+                        log = ReadLog(logDir).Substring(before.Length);
+                    }
+                    // Mono writes registry keys to disk a few seconds after they change.
+                    string app = Path.Combine(home, ".mono/registry/CurrentUser/software/garrelix/surefileintegrate/app/values.xml");
+                    for (int i = 0; i < 100 && !(File.Exists(app) && File.ReadAllText(app).Contains("UpdateUrl")); i++)
+                    {
+                        Thread.Sleep(100);
                     }
                 }
                 finally
@@ -78,7 +83,12 @@ namespace SureFile.Tests
                 }
             }
             Assert.Contains("イベント：メインフォームロード", log);
-            return before + log;
+            return log;
+        }
+
+        private static string ReadLog(string logDir)
+        {
+            return Directory.Exists(logDir) ? string.Concat(Directory.GetFiles(logDir).OrderBy(f => f).Select(ReadShared)) : "";
         }
 
         private static string ReadShared(string path)

@@ -192,7 +192,7 @@ namespace Lanvifen.Equipment.IO
                 if (!ret) {
                     ret = true;
                     foreach (var regkey in key.GetSubKeyNames()) {
-                        if (regkey.Contains("Config")) ret = false;
+                        if (regkey.IndexOf("Config", System.StringComparison.OrdinalIgnoreCase) >= 0) ret = false; // key names are case-insensitive
                     }
                 }
                 key.Close();
