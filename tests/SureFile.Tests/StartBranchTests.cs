@@ -171,17 +171,26 @@ namespace SureFile.Tests
             Assert.Contains("[DBG]:イベント：メインフォームロード", log);
         }
 
-        [Fact]
-        public void LogOff_QuitsTheProgram()
+        // Log-off or shutdown reaches FrmMain as the SessionEnding event or as WM_QUERYENDSESSION.
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void LogOff_QuitsTheProgram(bool asWindowMessage)
         {
+            // Folders that exist, so the constructor has no missing folder to warn about.
+            CurrentConfig.TransferFolderPath = CurrentConfig.TransferMovFolderPath = Temp("transfer");
             RunSta(() =>
             {
                 using (var frm = new FrmMain())
                 {
                     var icon = (NotifyIcon)typeof(FrmMain).GetField("notifyIcon", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(frm);
                     Assert.True(icon.Visible);
-                    typeof(FrmMain).GetMethod("SystemEvents_SessionEnding", BindingFlags.NonPublic | BindingFlags.Instance)
-                        .Invoke(frm, new object[] { null, new SessionEndingEventArgs(SessionEndReasons.Logoff) });
+                    if (asWindowMessage)
+                        typeof(FrmMain).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance)
+                            .Invoke(frm, new object[] { Message.Create(frm.Handle, 0x11, IntPtr.Zero, IntPtr.Zero) });
+                    else
+                        typeof(FrmMain).GetMethod("SystemEvents_SessionEnding", BindingFlags.NonPublic | BindingFlags.Instance)
+                            .Invoke(frm, new object[] { null, new SessionEndingEventArgs(SessionEndReasons.Logoff) });
                     Assert.False(icon.Visible);
                 }
             });
