@@ -105,17 +105,17 @@ namespace SureFile.Tests
             using (var mutex = new Mutex(false, name))
             {
                 Assert.True(mutex.WaitOne(0, false));
-                EventHandler close = (s, e) =>
+                var main = new Thread(() => ProgramType.GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null));
+                main.SetApartmentState(ApartmentState.STA);
+                main.Start();
+                // Closes the dialog as soon as it shows; Main then ends.
+                for (int i = 0; i < 600 && main.IsAlive; i++)
                 {
-                    shown = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f is FrmDoubleBootInfo);
-                    shown?.Close();
-                };
-                RunSta(() =>
-                {
-                    Application.Idle += close;
-                    try { ProgramType.GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null); }
-                    finally { Application.Idle -= close; }
-                });
+                    var frm = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f is FrmDoubleBootInfo && f.Visible);
+                    if (frm != null) { shown = frm; try { frm.BeginInvoke((Action)frm.Close); } catch (InvalidOperationException) { } }
+                    Thread.Sleep(50);
+                }
+                Assert.False(main.IsAlive);
                 mutex.ReleaseMutex();
             }
             Assert.NotNull(shown);
