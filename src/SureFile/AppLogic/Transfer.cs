@@ -322,8 +322,15 @@ namespace SureFile.AppLogic
                     CapturedImage.AddCapturedFile(item.TransferOriginalFileNm, note.SerialNo, item.SrcPath, dstDir, note.MirrorImageType, note.DrawingFlg, note.ShootingMode);
                 }
 
-                // 元ファイルの削除
-                if (CurrentConfig.IsRemoveOrigin || isImport) _RemoveOrigin(item, isImport);
+                // 元ファイルの削除（インポートフォルダのファイルはごみ箱へ）
+                if (isImport && CurrentConfig.MoveToTrash)
+                {
+                    _RemoveOrigin(item, true);
+                }
+                else if (CurrentConfig.IsRemoveOrigin)
+                {
+                    _RemoveOrigin(item, false);
+                }
 
                 return true;
             }
@@ -354,14 +361,14 @@ namespace SureFile.AppLogic
         }
 
         /// <summary>
-        /// 元ファイル（画像と動画）を削除する。インポートフォルダのファイルはごみ箱に移動する
+        /// 元ファイル（画像と動画）を削除する。toTrash の場合はインポートフォルダからごみ箱に移動する
         /// </summary>
-        private static void _RemoveOrigin(ImportList.ListDetail item, bool isImport)
+        private static void _RemoveOrigin(ImportList.ListDetail item, bool toTrash)
         {
             foreach (var path in new string[] { item.SrcPath, item.SrcMoviePath })
             {
                 if (path == string.Empty || !File.Exists(path)) continue;
-                if (isImport && CurrentConfig.MoveToTrash)
+                if (toTrash)
                 {
                     CurrentConfig.MoveImageInImportToTrush(path);
                 }
@@ -580,19 +587,26 @@ namespace SureFile.AppLogic
             {
                 try
                 {
-                    if (percent < 0)
+                    if (percent == 0)
                     {
-                        if (detail.Progress != null) detail.Progress.Close();
-                        detail.Progress = null;
-                        return;
+                        // 取込開始時に表示する
+                        var frm = new FrmProgress();
+                        frm.InitProgress(Properties.Resources.ProgressMessage_Title, Properties.Resources.ProgressMessage_Transfer, 0);
+                        frm.Show();
+                        detail.Progress = frm;
                     }
-                    if (detail.Progress == null)
+                    else if (detail.Progress != null)
                     {
-                        detail.Progress = new FrmProgress();
-                        detail.Progress.InitProgress(Properties.Resources.ProgressMessage_Title, Properties.Resources.ProgressMessage_Transfer, 0);
-                        detail.Progress.Show();
+                        if (percent < 0)
+                        {
+                            detail.Progress.Close();
+                            detail.Progress = null;
+                        }
+                        else
+                        {
+                            detail.Progress.SetCurrentValue(percent);
+                        }
                     }
-                    detail.Progress.SetCurrentValue(percent);
                 }
                 catch (Exception ex)
                 {
