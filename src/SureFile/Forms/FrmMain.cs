@@ -2358,11 +2358,11 @@ namespace SureFile.Forms
                 sMovieFilePath = fullPath;
 
                 // A movie file is swapped for its same-name image with the first image extension.
-                // For example A.mov becomes A.JPG in upper case when that image exists, and the
-                // movie path itself is never returned.
+                // For example A.mov becomes A.mif, the path checked here, when that image exists,
+                // and the movie path itself is never returned.
                 if (File.Exists(Path.ChangeExtension(sMovieFilePath, CurrentConfig.ImageFileExt[0])))
                 {
-                    result[0] = Path.ChangeExtension(sMovieFilePath, CurrentConfig.ImageFileExt[0].ToUpper());
+                    result[0] = Path.ChangeExtension(sMovieFilePath, CurrentConfig.ImageFileExt[0]);
                 }
             }
             // 対象外の拡張子はゴミ箱フォルダに移動する
