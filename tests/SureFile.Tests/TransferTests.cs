@@ -208,10 +208,18 @@ namespace SureFile.Tests
             Assert.Equal(6, Run(new Transfer(), Card));
 
             CurrentConfig.TransferFolderPath = Path.Combine(_root, "missing");
-            // the warning and then the folder choice are closed without choosing
+            // the warning is closed, then the folder choice is cancelled
             var closer = new System.Windows.Forms.Timer { Interval = 300 };
             int closed = 0;
-            closer.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().ToArray()) { f.Close(); closed++; } };
+            closer.Tick += (s, e) =>
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
+                {
+                    var cancel = f.Controls.Find("btnCancel", true);
+                    if (cancel.Length > 0) ((Button)cancel[0]).PerformClick(); else f.Close();
+                    closed++;
+                }
+            };
             closer.Start();
             bool taken = new Transfer().Push(Card, Job.FinishNoticeTypeEnum.None, Job.TransferTypeEnum.InDirectoryFiles);
             closer.Dispose();
