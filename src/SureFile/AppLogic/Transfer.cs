@@ -109,8 +109,8 @@ namespace SureFile.AppLogic
 
             lock (_Queue)
             {
-                // 同じ対象が未処理で待っている場合は登録しない（画像と動画の両方の検知など）
-                if (_Queue.Any(q => q.Path == path && q.TransferType == transferType)) return true;
+                // 同じ対象が待ち・処理中の場合は登録しない（画像と動画の両方の検知、作成イベントの重複など）
+                if (_Queue.Concat(new[] { _Current }).Any(q => q != null && q.Path == path && q.TransferType == transferType)) return true;
 
                 _Queue.Enqueue(detail);
                 LogWriter.WriteDebug(string.Format("転送ジョブ登録[{0}] 種別[{1}]", path, transferType));
@@ -167,7 +167,6 @@ namespace SureFile.AppLogic
                 {
                     if (_Queue.Count == 0)
                     {
-                        _Current = null;
                         _Worker = null;
                         _DeleteLockFile();
                         return;
@@ -183,6 +182,10 @@ namespace SureFile.AppLogic
                 catch (Exception ex)
                 {
                     LogWriter.WriteErr(string.Format("転送処理エラー[{0}] {1}", detail.Path, ex.Message));
+                }
+                lock (_Queue)
+                {
+                    _Current = null;
                 }
 
                 try
