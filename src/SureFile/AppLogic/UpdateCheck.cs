@@ -136,7 +136,7 @@ namespace SureFile.AppLogic
                 src = System.Text.Encoding.UTF8.GetString(stream);
                 // Drops a leading byte-order mark so that the first row's major field parses as a
                 // number.
-                if (src.StartsWith("\uFEFF")) // バイトオーダーマーク
+                if (src.StartsWith("\uFEFF", StringComparison.Ordinal)) // バイトオーダーマーク
                     src = src.Substring(1);
 
                 // When CRLF occurs, every LF is removed before splitting on CR, so mixed endings
