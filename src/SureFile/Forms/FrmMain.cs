@@ -2191,12 +2191,12 @@ namespace SureFile.Forms
         {
             try
             {
-                // Only OnWatched is hooked; the dialog is modal, so this handler waits until the
-                // user closes it.
+                // The dialog is modal, so this handler waits until the user closes it.
                 FrmAnnounce frm = new FrmAnnounce();
 
                 // フォームにお知らせ既読処理用イベントハンドラを挿し込む
                 frm.OnWatched += new FrmAnnounce.EventOnWatched(frm_OnWatched);
+                frm.OnLater += new FrmAnnounce.EventOnLater(frm_OnLater);
 
                 frm.SetAnnounce(infoList);
                 frm.ShowDialog();
