@@ -48,9 +48,10 @@ namespace CardSlot
         // Runs in the program's AppDomain, where its windows live.
         private static void Start()
         {
-            MethodInfo post = typeof(Form).Assembly.GetType("System.Windows.Forms.XplatUI")
-                .GetMethod("PostMessage", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
-            Type msgType = post.GetParameters()[1].ParameterType;
+            Type msgType = typeof(Form).Assembly.GetType("System.Windows.Forms.Msg");
+            MethodInfo post = typeof(Form).Assembly.GetType("System.Windows.Forms.XplatUI").GetMethod("PostMessage",
+                BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic, null,
+                new[] { typeof(IntPtr), msgType, typeof(IntPtr), typeof(IntPtr) }, null);
             _Poster = (hwnd, msg, wParam, lParam) =>
                 post.Invoke(null, new object[] { hwnd, Enum.ToObject(msgType, (int)msg), wParam, lParam });
             standin_set_poster(_Poster);

@@ -51,7 +51,6 @@ int SHGetPathFromIDList(const void *pidl, char *path)
     path[259] = 0;
     return 1;
 }
-int SHGetPathFromIDListA(const void *pidl, char *path) { return SHGetPathFromIDList(pidl, path); }
 
 unsigned SHChangeNotifyRegister(void *hwnd, int sources, int events, unsigned msg,
                                  int n, const SHChangeNotifyEntry *entries)
