@@ -2468,6 +2468,12 @@ namespace SureFile.Forms
             // ダイアログボックスを表示する
             if(detail.FinishNoticeType == AppLogic.Transfer.TransferDetail.FinishNoticeTypeEnum.Message)
             {
+                // The drive job is over: with auto-eject the card can then be pulled safely.
+                if (CurrentConfig.IsAutoEject && !detail.IsCancel)
+                {
+                    StorageMonitor.Eject(detail.Path);
+                }
+
                 string sNotifyMessage = string.Empty;
 
                 // The zero-count text is used only when IsDesktopNotice is on and nothing was
