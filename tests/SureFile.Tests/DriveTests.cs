@@ -142,6 +142,7 @@ namespace SureFile.Tests
                 Message.Create(IntPtr.Zero, 0x0219, (IntPtr)0x0007, IntPtr.Zero),        // DBT_DEVNODES_CHANGED
                 Message.Create(IntPtr.Zero, 0x0219, (IntPtr)0x8000, deviceInterface),    // DBT_DEVICEARRIVAL
                 Message.Create(IntPtr.Zero, 0x000C, IntPtr.Zero, IntPtr.Zero),           // WM_SETTEXT
+                Message.Create(IntPtr.Zero, 0x0401, deviceInterface, (IntPtr)1),        // Mono's WM_MOUSE_ENTER: no notification
             };
             for (int i = 0; i < messages.Length; i++)
             {

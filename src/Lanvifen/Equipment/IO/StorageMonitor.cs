@@ -33,6 +33,7 @@ namespace Lanvifen.Equipment.IO
         private const int SHCNE_DRIVEADD = 0x00000100;
         private const int SHCNRF_InterruptLevel = 0x0001;
         private const int SHCNRF_ShellLevel = 0x0002;
+        private const int SHCNRF_NewDelivery = 0x8000;
         private const int CSIDL_DESKTOP = 0x0000;
 
         private const int DBT_DEVICEARRIVAL = 0x8000;
@@ -54,14 +55,6 @@ namespace Lanvifen.Equipment.IO
             public bool Recursively;
         }
 
-        // WM_SHNOTIFY の wParam が指す2つのアイテムID
-        [StructLayout(LayoutKind.Sequential)]
-        private struct SHNOTIFYSTRUCT
-        {
-            public IntPtr dwItem1;
-            public IntPtr dwItem2;
-        }
-
         [StructLayout(LayoutKind.Sequential)]
         private struct DEV_BROADCAST_VOLUME
         {
@@ -78,6 +71,13 @@ namespace Lanvifen.Equipment.IO
         [DllImport("shell32.dll")]
         private static extern uint SHChangeNotifyRegister(IntPtr hwnd, int fSources, int fEvents, int wMsg,
             int cEntries, ref SHChangeNotifyEntry pshcne);
+
+        // WM_SHNOTIFY の wParam（通知のハンドル）と lParam（プロセスID）から2つのアイテムIDとイベントを得る
+        [DllImport("shell32.dll")]
+        private static extern IntPtr SHChangeNotification_Lock(IntPtr hChange, int dwProcId, out IntPtr pppidl, out int plEvent);
+
+        [DllImport("shell32.dll")]
+        private static extern bool SHChangeNotification_Unlock(IntPtr hLock);
 
         [DllImport("shell32.dll", CharSet = CharSet.Auto)]
         private static extern bool SHGetPathFromIDList(IntPtr pidl, StringBuilder pszPath);
@@ -122,7 +122,7 @@ namespace Lanvifen.Equipment.IO
             SHChangeNotifyEntry entry = new SHChangeNotifyEntry();
             entry.pIdl = pidlDesktop;
             entry.Recursively = true;
-            _NotifyId = SHChangeNotifyRegister(form.Handle, SHCNRF_InterruptLevel | SHCNRF_ShellLevel,
+            _NotifyId = SHChangeNotifyRegister(form.Handle, SHCNRF_InterruptLevel | SHCNRF_ShellLevel | SHCNRF_NewDelivery,
                 SHCNE_DRIVEADD | SHCNE_DRIVEREMOVED | SHCNE_MEDIAINSERTED | SHCNE_MEDIAREMOVED,
                 WM_SHNOTIFY, 1, ref entry);
             LogWriter.WriteDebug(string.Format("シェル変更通知登録 ID[{0}]", _NotifyId));
@@ -137,22 +137,36 @@ namespace Lanvifen.Equipment.IO
             {
                 if (m.Msg == WM_SHNOTIFY)
                 {
-                    SHNOTIFYSTRUCT items = (SHNOTIFYSTRUCT)Marshal.PtrToStructure(m.WParam, typeof(SHNOTIFYSTRUCT));
-                    StringBuilder path = new StringBuilder(260);
-                    if (!SHGetPathFromIDList(items.dwItem1, path))
+                    // 同じ番号の他のメッセージは通知のハンドルを持たない
+                    IntPtr pidls;
+                    int shEvent;
+                    IntPtr hLock = SHChangeNotification_Lock(m.WParam, (int)m.LParam, out pidls, out shEvent);
+                    if (hLock == IntPtr.Zero)
                     {
                         return false;
                     }
-                    switch ((int)m.LParam)
+                    try
                     {
-                        case SHCNE_DRIVEADD:
-                        case SHCNE_MEDIAINSERTED:
-                            _Inserted(path.ToString(), StorageEventType.ShellNotification);
-                            return true;
-                        case SHCNE_DRIVEREMOVED:
-                        case SHCNE_MEDIAREMOVED:
-                            _Removed(path.ToString(), StorageEventType.ShellNotification);
-                            return true;
+                        StringBuilder path = new StringBuilder(260);
+                        if (!SHGetPathFromIDList(Marshal.ReadIntPtr(pidls), path))
+                        {
+                            return false;
+                        }
+                        switch (shEvent)
+                        {
+                            case SHCNE_DRIVEADD:
+                            case SHCNE_MEDIAINSERTED:
+                                _Inserted(path.ToString(), StorageEventType.ShellNotification);
+                                return true;
+                            case SHCNE_DRIVEREMOVED:
+                            case SHCNE_MEDIAREMOVED:
+                                _Removed(path.ToString(), StorageEventType.ShellNotification);
+                                return true;
+                        }
+                    }
+                    finally
+                    {
+                        SHChangeNotification_Unlock(hLock);
                     }
                 }
                 else if (m.Msg == WM_DEVICECHANGE && m.LParam != IntPtr.Zero
