@@ -100,7 +100,6 @@ namespace Lanvifen.Equipment.IO
         public event FileSystemEventHandler StorageFSDeleted;
         public event RenamedEventHandler StorageFSRenamed;
 
-        private uint _NotifyId = 0;
         // 挿入を通知済みのドライブ（ルートパス）
         private HashSet<string> _InsertedDrives = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 
@@ -122,10 +121,10 @@ namespace Lanvifen.Equipment.IO
             SHChangeNotifyEntry entry = new SHChangeNotifyEntry();
             entry.pIdl = pidlDesktop;
             entry.Recursively = true;
-            _NotifyId = SHChangeNotifyRegister(form.Handle, SHCNRF_InterruptLevel | SHCNRF_ShellLevel | SHCNRF_NewDelivery,
+            uint notifyId = SHChangeNotifyRegister(form.Handle, SHCNRF_InterruptLevel | SHCNRF_ShellLevel | SHCNRF_NewDelivery,
                 SHCNE_DRIVEADD | SHCNE_DRIVEREMOVED | SHCNE_MEDIAINSERTED | SHCNE_MEDIAREMOVED,
                 WM_SHNOTIFY, 1, ref entry);
-            LogWriter.WriteDebug(string.Format("シェル変更通知登録 ID[{0}]", _NotifyId));
+            LogWriter.WriteDebug(string.Format("シェル変更通知登録 ID[{0}]", notifyId));
         }
 
         /// <summary>
@@ -201,14 +200,14 @@ namespace Lanvifen.Equipment.IO
         /// ドライブのメディアを取り出す（ボリュームを開くには管理者権限が必要）
         /// </summary>
         /// <param name="driveName">ドライブのルート（例 E:\）</param>
-        public static bool Eject(string driveName)
+        public static void Eject(string driveName)
         {
             IntPtr hVolume = CreateFile(@"\\.\" + driveName.TrimEnd(Path.DirectorySeparatorChar), GENERIC_READ | GENERIC_WRITE,
                 FILE_SHARE_READ_WRITE, IntPtr.Zero, OPEN_EXISTING, 0, IntPtr.Zero);
             if (hVolume == new IntPtr(-1))
             {
                 LogWriter.WriteErr(string.Format("ドライブ[{0}]が開けません エラー[{1}]", driveName, Marshal.GetLastWin32Error()));
-                return false;
+                return;
             }
             try
             {
@@ -216,7 +215,6 @@ namespace Lanvifen.Equipment.IO
                 bool result = DeviceIoControl(hVolume, FSCTL_DISMOUNT_VOLUME, IntPtr.Zero, 0, IntPtr.Zero, 0, out bytes, IntPtr.Zero)
                     && DeviceIoControl(hVolume, IOCTL_STORAGE_EJECT_MEDIA, IntPtr.Zero, 0, IntPtr.Zero, 0, out bytes, IntPtr.Zero);
                 LogWriter.WriteDebug(string.Format("ドライブ[{0}]の取り出し 結果[{1}]", driveName, result));
-                return result;
             }
             finally
             {
