@@ -6,6 +6,8 @@ set -e
 ROOT=$(cd "$(dirname "$0")" && pwd)
 OUT="$ROOT/src/bin/Debug/net48"
 dotnet build "$ROOT/src/SureFile.csproj" -nologo -v q >/dev/null
+# CARDSLOT=1: run it under the card reader stand-in (stubs/CardSlot), which reads insert/remove from stdin.
+[ -z "$CARDSLOT" ] || dotnet build "$ROOT/stubs/CardSlot/CardSlot.csproj" -nologo -v q >/dev/null
 mkdir -p "$HOME/.mono/registry/CurrentUser/software/microsoft/windows/currentversion/run"
 [ -f "$HOME/.asoundrc" ] || echo 'pcm.!default { type null }' > "$HOME/.asoundrc"
 export PATH="$ROOT/stubs/bin:$PATH"
@@ -23,4 +25,5 @@ cd "$OUT"
 # path GARRELIX\SureFile/defconf.sfst (a backslash is a plain character in a Linux file name).
 mkdir -p 'GARRELIX\SureFile'
 cp "$ROOT/src/SureFile/defconf.sfst" 'GARRELIX\SureFile/'
+[ -z "$CARDSLOT" ] || exec mono CardSlot.exe "$@"
 exec mono SureFile.exe "$@"

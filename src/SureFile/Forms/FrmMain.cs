@@ -2191,12 +2191,12 @@ namespace SureFile.Forms
         {
             try
             {
-                // Only OnWatched is hooked; the dialog is modal, so this handler waits until the
-                // user closes it.
+                // The dialog is modal, so this handler waits until the user closes it.
                 FrmAnnounce frm = new FrmAnnounce();
 
                 // フォームにお知らせ既読処理用イベントハンドラを挿し込む
                 frm.OnWatched += new FrmAnnounce.EventOnWatched(frm_OnWatched);
+                frm.OnLater += new FrmAnnounce.EventOnLater(frm_OnLater);
 
                 frm.SetAnnounce(infoList);
                 frm.ShowDialog();
@@ -2358,11 +2358,11 @@ namespace SureFile.Forms
                 sMovieFilePath = fullPath;
 
                 // A movie file is swapped for its same-name image with the first image extension.
-                // For example A.mov becomes A.JPG in upper case when that image exists, and the
-                // movie path itself is never returned.
+                // For example A.mov becomes A.mif, the path checked here, when that image exists,
+                // and the movie path itself is never returned.
                 if (File.Exists(Path.ChangeExtension(sMovieFilePath, CurrentConfig.ImageFileExt[0])))
                 {
-                    result[0] = Path.ChangeExtension(sMovieFilePath, CurrentConfig.ImageFileExt[0].ToUpper());
+                    result[0] = Path.ChangeExtension(sMovieFilePath, CurrentConfig.ImageFileExt[0]);
                 }
             }
             // 対象外の拡張子はゴミ箱フォルダに移動する
@@ -2468,6 +2468,12 @@ namespace SureFile.Forms
             // ダイアログボックスを表示する
             if(detail.FinishNoticeType == AppLogic.Transfer.TransferDetail.FinishNoticeTypeEnum.Message)
             {
+                // The drive job is over: with auto-eject the card can then be pulled safely.
+                if (CurrentConfig.IsAutoEject && !detail.IsCancel)
+                {
+                    StorageMonitor.Eject(detail.Path);
+                }
+
                 string sNotifyMessage = string.Empty;
 
                 // The zero-count text is used only when IsDesktopNotice is on and nothing was
