@@ -5,6 +5,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Windows.Forms;
 using Lanvifen.Equipment.Config;
 using Lanvifen.Equipment.IO;
@@ -56,12 +57,15 @@ namespace SureFile.Forms
                 // generation, so its folder values are taken over too (excludeKeys do not apply).
                 RegistryIO.HandoveredFlg = _values.Exists(v => v.Name == "handoveredFlg" && "True".Equals(v.Value));
 
-                // WriteRegistryValues overwrites only values the current key holds, so the current
-                // settings are stored in full first; the version info keeps the next start from
-                // rebuilding them from the settings file.
+                // WriteRegistryValues overwrites only values the current key holds, so the key is
+                // first filled as the rebuild fills it (defaults, then the settings file); the
+                // version info keeps the next start from rebuilding over the taken-over values.
                 CurrentConfig.SaveRegistryVersionInfo();
-                CurrentConfig.LoadRegistory();
                 CurrentConfig.SaveRegistry();
+                if (File.Exists(CurrentConfig.ImportSettingFilePath))
+                {
+                    CurrentConfig.ImportSettingFile(CurrentConfig.ImportSettingFilePath);
+                }
                 RegistryIO.WriteRegistryValues(ConfigKey, _values);
                 LogWriter.Write("旧製品の設定を引き継ぎました。");
             }
