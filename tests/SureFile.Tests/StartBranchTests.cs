@@ -172,26 +172,45 @@ namespace SureFile.Tests
         }
 
         // Log-off or shutdown reaches FrmMain as the SessionEnding event or as WM_QUERYENDSESSION.
+        // _Quit calls Application.Exit, which would close every form of the test process: it runs
+        // in an application domain of its own.
         [Theory]
         [InlineData(false)]
         [InlineData(true)]
         public void LogOff_QuitsTheProgram(bool asWindowMessage)
         {
+            var domain = AppDomain.CreateDomain("logoff", null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                domain.SetData("asWindowMessage", asWindowMessage);
+                domain.SetData("transfer", Temp("transfer"));
+                domain.DoCallBack(LogOffInDomain);
+                Assert.Equal("True False", domain.GetData("iconVisible"));
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+
+        static void LogOffInDomain()
+        {
+            var domain = AppDomain.CurrentDomain;
             // Folders that exist, so the constructor has no missing folder to warn about.
-            CurrentConfig.TransferFolderPath = CurrentConfig.TransferMovFolderPath = Temp("transfer");
+            CurrentConfig.TransferFolderPath = CurrentConfig.TransferMovFolderPath = (string)domain.GetData("transfer");
             RunSta(() =>
             {
                 using (var frm = new FrmMain())
                 {
                     var icon = (NotifyIcon)typeof(FrmMain).GetField("notifyIcon", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(frm);
-                    Assert.True(icon.Visible);
-                    if (asWindowMessage)
+                    var before = icon.Visible;
+                    if ((bool)domain.GetData("asWindowMessage"))
                         typeof(FrmMain).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance)
                             .Invoke(frm, new object[] { Message.Create(frm.Handle, 0x11, IntPtr.Zero, IntPtr.Zero) });
                     else
                         typeof(FrmMain).GetMethod("SystemEvents_SessionEnding", BindingFlags.NonPublic | BindingFlags.Instance)
                             .Invoke(frm, new object[] { null, new SessionEndingEventArgs(SessionEndReasons.Logoff) });
-                    Assert.False(icon.Visible);
+                    domain.SetData("iconVisible", before + " " + icon.Visible);
                 }
             });
         }
