@@ -65,15 +65,12 @@ namespace SureFile.Tests
                     old.SetValue("DefLog", "/tmp/old-log");
                     old.SetValue("IsOutputLog", "True");
                 }
-                RunSta(() =>
+                using (var frm = new FrmHandover())
                 {
-                    using (var frm = new FrmHandover())
-                    {
-                        frm.Show();
-                        ((Button)frm.Controls["btnYes"]).PerformClick();
-                        Assert.False(frm.Visible);
-                    }
-                });
+                    frm.Show();
+                    ((Button)frm.Controls["btnYes"]).PerformClick();
+                    Assert.False(frm.Visible);
+                }
 
                 CurrentConfig.LoadRegistory();
                 Assert.Equal("7", CurrentConfig.PaddingDigit);
@@ -102,22 +99,38 @@ namespace SureFile.Tests
             var name = Thread.CurrentThread.CurrentCulture.Name == "ja-JP" ? CurrentConfig.SystemNm_jp : CurrentConfig.SystemNm_en;
             var logFile = Path.Combine(CurrentConfig.DefaultLogDirectory, DateTime.Now.ToString("yyyyMMdd") + ".log");
             Form shown = null;
-            using (var mutex = new Mutex(false, name))
+            bool held = false;
+            // Forms are made on the test thread: WinForms binds its marshaling control to the
+            // thread that first makes one, and a thread that ends would take it along.
+            using (var holding = new ManualResetEvent(false))
+            using (var done = new ManualResetEvent(false))
             {
-                Assert.True(mutex.WaitOne(0, false));
-                var main = new Thread(() => ProgramType.GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null));
-                main.SetApartmentState(ApartmentState.STA);
-                main.Start();
-                // Closes the dialog as soon as it shows; Main then ends.
-                for (int i = 0; i < 600 && main.IsAlive; i++)
+                var first = new Thread(() =>
                 {
-                    var frm = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f is FrmDoubleBootInfo && f.Visible);
-                    if (frm != null) { shown = frm; try { frm.BeginInvoke((Action)frm.Close); } catch (InvalidOperationException) { } }
-                    Thread.Sleep(50);
-                }
-                Assert.False(main.IsAlive);
-                mutex.ReleaseMutex();
+                    using (var mutex = new Mutex(false, name))
+                    {
+                        held = mutex.WaitOne(0, false);
+                        holding.Set();
+                        done.WaitOne();
+                        if (held) mutex.ReleaseMutex();
+                    }
+                });
+                // Closes the dialog as soon as it shows; Main then ends.
+                var closer = new Thread(() =>
+                {
+                    while (!done.WaitOne(50))
+                    {
+                        var frm = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f is FrmDoubleBootInfo && f.Visible);
+                        if (frm != null) { shown = frm; try { frm.BeginInvoke((Action)frm.Close); } catch (InvalidOperationException) { } }
+                    }
+                });
+                first.Start();
+                holding.WaitOne();
+                closer.Start();
+                try { ProgramType.GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null); }
+                finally { done.Set(); first.Join(); closer.Join(); }
             }
+            Assert.True(held);
             Assert.NotNull(shown);
             var message = (string)typeof(FrmMain).Assembly.GetType("SureFile.Properties.Resources")
                 .GetProperty("Message_DoubleBoot", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
