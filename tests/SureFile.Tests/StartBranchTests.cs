@@ -42,16 +42,6 @@ namespace SureFile.Tests
             return dir;
         }
 
-        static void RunSta(Action action)
-        {
-            Exception error = null;
-            var t = new Thread(() => { try { action(); } catch (Exception e) { error = e; } });
-            t.SetApartmentState(ApartmentState.STA);
-            t.Start();
-            Assert.True(t.Join(60000), "timed out");
-            if (error != null) throw new Exception("failed on the UI thread", error);
-        }
-
         [Fact]
         public void FirstStart_HandoverTakesOverEarlierSettingsButNotFolders()
         {
@@ -211,21 +201,18 @@ namespace SureFile.Tests
             var domain = AppDomain.CurrentDomain;
             // Folders that exist, so the constructor has no missing folder to warn about.
             CurrentConfig.TransferFolderPath = CurrentConfig.TransferMovFolderPath = (string)domain.GetData("transfer");
-            RunSta(() =>
+            using (var frm = new FrmMain())
             {
-                using (var frm = new FrmMain())
-                {
-                    var icon = (NotifyIcon)typeof(FrmMain).GetField("notifyIcon", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(frm);
-                    var before = icon.Visible;
-                    if ((bool)domain.GetData("asWindowMessage"))
-                        typeof(FrmMain).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance)
-                            .Invoke(frm, new object[] { Message.Create(frm.Handle, 0x11, IntPtr.Zero, IntPtr.Zero) });
-                    else
-                        typeof(FrmMain).GetMethod("SystemEvents_SessionEnding", BindingFlags.NonPublic | BindingFlags.Instance)
-                            .Invoke(frm, new object[] { null, new SessionEndingEventArgs(SessionEndReasons.Logoff) });
-                    domain.SetData("iconVisible", before + " " + icon.Visible);
-                }
-            });
+                var icon = (NotifyIcon)typeof(FrmMain).GetField("notifyIcon", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(frm);
+                var before = icon.Visible;
+                if ((bool)domain.GetData("asWindowMessage"))
+                    typeof(FrmMain).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance)
+                        .Invoke(frm, new object[] { Message.Create(frm.Handle, 0x11, IntPtr.Zero, IntPtr.Zero) });
+                else
+                    typeof(FrmMain).GetMethod("SystemEvents_SessionEnding", BindingFlags.NonPublic | BindingFlags.Instance)
+                        .Invoke(frm, new object[] { null, new SessionEndingEventArgs(SessionEndReasons.Logoff) });
+                domain.SetData("iconVisible", before + " " + icon.Visible);
+            }
         }
 
         // Entries: path W (WOW6432Node) or N (native), DisplayVersion, InstallDate; "" for none.
