@@ -78,7 +78,8 @@ namespace SureFile.Tests
             {
                 Registry.CurrentUser.DeleteSubKeyTree(@"Software\Garrelix\SureFile", false);
                 Registry.CurrentUser.DeleteSubKeyTree(NewKey, false);
-                RegistryIO.WriteRegistryValues(NewKey, before);
+                using (var key = Registry.CurrentUser.CreateSubKey(NewKey))
+                    before.ForEach(v => key.SetValue(v.Name, v.Value, v.Kind));
                 CurrentConfig.LoadRegistory();
             }
         }
