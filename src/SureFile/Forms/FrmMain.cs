@@ -1540,9 +1540,9 @@ namespace SureFile.Forms
         {
             try
             {
-                // Deletes the file at VarLockFilePath on every tick if it exists; errors such as
-                // the file being in use are swallowed until the next tick.
-                string sLockFilePath = CurrentConfig.VarLockFilePath;
+                // Deletes the Lock file in the VarLockFilePath folder on every tick if it exists;
+                // errors such as the file being in use are swallowed until the next tick.
+                string sLockFilePath = Path.Combine(CurrentConfig.VarLockFilePath, CurrentConfig.DefaultLockFileName);
 
                 if (File.Exists(sLockFilePath))
                 {
@@ -1886,10 +1886,12 @@ namespace SureFile.Forms
         {
             // クリックされたときにコンテキストメニューを表示する
             notifyIcon.ContextMenuStrip = notifiIconContextMenu;
-            typeof(NotifyIcon).GetMethod("ShowContextMenu",
+            System.Reflection.MethodInfo showContextMenu = typeof(NotifyIcon).GetMethod("ShowContextMenu",
                     System.Reflection.BindingFlags.Instance |
-                    System.Reflection.BindingFlags.NonPublic)
-                .Invoke(notifyIcon, null);
+                    System.Reflection.BindingFlags.NonPublic);
+            // Mono's NotifyIcon has no ShowContextMenu: the same menu opens at the cursor.
+            if (showContextMenu != null) showContextMenu.Invoke(notifyIcon, null);
+            else notifiIconContextMenu.Show(Cursor.Position);
             notifyIcon.ContextMenuStrip = null;
         }
 
