@@ -21,10 +21,10 @@ namespace SureFile.Tests
 
         public SettingsTests()
         {
-            // Registry names as Program.Main sets them, under a test application key.
+            // Registry names as Program.Main sets them, (tests/run.sh gives the tests a HOME of their own).
             RegistryIO.BaseKey = @"HKEY_CURRENT_USER\Software\";
             RegistryIO.CompanyNameKey = @"Garrelix\";
-            RegistryIO.AppNameKey = @"SureFileTests\";
+            RegistryIO.AppNameKey = @"SureFileIntegrate\";
             Directory.CreateDirectory(Path.Combine(_dir, "imp"));
             CurrentConfig.TransferFolderPath = Path.Combine(_dir, "pics");
             Directory.CreateDirectory(CurrentConfig.TransferFolderPath);
