@@ -21,7 +21,7 @@ namespace SureFile.Tests
 
         public SettingsTests()
         {
-            // Registry names as Program.Main sets them, (tests/run.sh gives the tests a HOME of their own).
+            // Registry names as Program.Main sets them (tests/run.sh gives the tests a HOME of their own).
             RegistryIO.BaseKey = @"HKEY_CURRENT_USER\Software\";
             RegistryIO.CompanyNameKey = @"Garrelix\";
             RegistryIO.AppNameKey = @"SureFileIntegrate\";
