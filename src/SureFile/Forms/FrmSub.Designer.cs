@@ -56,6 +56,7 @@ namespace SureFile.Forms
             // 
             // txtZeroPaddingDigit
             // 
+            this.txtZeroPaddingDigit.Enabled = false;
             this.txtZeroPaddingDigit.Location = new System.Drawing.Point(100, 68);
             this.txtZeroPaddingDigit.Name = "txtZeroPaddingDigit";
             this.txtZeroPaddingDigit.Size = new System.Drawing.Size(48, 19);
