@@ -26,8 +26,15 @@ namespace SureFile.Forms
             try
             {
                 // Ends ShowDialog the first time; later the modeless instance is only hidden.
-                DialogResult = DialogResult.OK;
-                this.Hide();
+                // (Hiding a modal form under Mono leaves the other windows disabled.)
+                if (this.Modal)
+                {
+                    DialogResult = DialogResult.OK;
+                }
+                else
+                {
+                    this.Hide();
+                }
             }
             catch
             {
@@ -37,7 +44,7 @@ namespace SureFile.Forms
         private void FrmVersion_FormClosing(object sender, FormClosingEventArgs e)
         {
             // The close box hides the instance that _ShowVersionForm shows again.
-            if (e.CloseReason == CloseReason.UserClosing)
+            if (!this.Modal && e.CloseReason == CloseReason.UserClosing)
             {
                 e.Cancel = true;
                 this.Hide();
