@@ -213,7 +213,7 @@ namespace SureFile.Tests
             int closed = 0;
             closer.Tick += (s, e) =>
             {
-                foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray())
                 {
                     var cancel = f.Controls.Find("btnCancel", true);
                     if (cancel.Length > 0) ((Button)cancel[0]).PerformClick(); else f.Close();
