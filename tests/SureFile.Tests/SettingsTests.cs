@@ -158,6 +158,7 @@ namespace SureFile.Tests
             CurrentConfig.VarLockFilePath = _dir;
             var lockFile = Path.Combine(_dir, CurrentConfig.DefaultLockFileName);
             File.WriteAllText(lockFile, "");
+            Assert.Equal(lockFile, CurrentConfig.GetLockFileFullPath());
             Click(_frm, "lockCheckTimer_Tick");
             Assert.False(File.Exists(lockFile));
             Assert.True(Directory.Exists(_dir));
@@ -169,7 +170,9 @@ namespace SureFile.Tests
             // The body of FrmMain._SaveSettingFile without its dialog.
             var file = Path.Combine(_dir, "defconf.sfst");
             var setting = new SureFileSetting();
+            RegistryIO.SetValue(Cfg, "DepartmentFolder", "Ortho");
             setting.Export();
+            Assert.Equal("Ortho", setting.DepartmentFolder);
             Assert.True(new Serializer().SerializeToXmlFile<SureFileSetting>(setting, file));
 
             CurrentConfig.PaddingDigit = "7";

@@ -127,6 +127,24 @@ namespace SureFile.Tests
         }
 
         [Fact]
+        public void DownloadingTwiceWithOneInstanceCompletesOnceEachTime()
+        {
+            using (var server = new ListServer("3,9,SureFile,2027/01/15,u\n"))
+            {
+                var dl = new Lanvifen.Equipment.Web.HttpDownload();
+                int completed = 0;
+                var done = new AutoResetEvent(false);
+                dl.OnDownloadDataComplete += (s, data, cancel) => { Interlocked.Increment(ref completed); done.Set(); };
+                dl.DownloadToTextStream(server.Url, Encoding.UTF8, true);
+                Assert.True(done.WaitOne(10000), "first download");
+                dl.DownloadToTextStream(server.Url, Encoding.UTF8, true);
+                Assert.True(done.WaitOne(10000), "second download");
+                Thread.Sleep(500);
+                Assert.Equal(2, completed);
+            }
+        }
+
+        [Fact]
         public void AnnounceCheckDownloadsTheListAndReportsTheUnreadAnnouncement()
         {
             var found = Announce("A001,2026/12/01,Maintenance,Closed on Sunday.,http://127.0.0.1/a1\nA002,2026/12/10,New camera,Now supported.,http://127.0.0.1/a2\n", "en-US", "A001");

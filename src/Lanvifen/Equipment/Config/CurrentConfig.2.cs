@@ -266,7 +266,7 @@ namespace Lanvifen.Equipment.Config
 			string createPath = string.Empty;
 			try
 			{
-				if (LockFilePath.Substring(0, 1) == "%")
+				if (LockFilePath.StartsWith("%"))
 				{
 					if (LockFilePath.Contains("%SureFile%"))
 					{ // デフォルトの保存先
@@ -318,7 +318,7 @@ namespace Lanvifen.Equipment.Config
 			string createPath = string.Empty;
 			try
 			{
-				if (DefSettingPath.Substring(0, 1) == "%")
+				if (DefSettingPath.StartsWith("%"))
 				{
 					if (DefSettingPath.Contains("%SureFile%"))
 					{ // デフォルトの保存先

@@ -577,10 +577,9 @@ namespace Lanvifen.Equipment.Config
         /// <returns>lockファイルのパス：SureFileと同じ階層</returns>
         public static String GetLockFileFullPath()
         {
-            // Joins the raw LockFilePath field and does not expand placeholders. A stored
-            // %SureFile% yields a literal "%SureFile%\Lock" path; the expanded directory is what
-            // _CreateLockFilePath returns.
-            return Path.Combine(LockFilePath, DefaultLockFileName);
+            // Joins the expanded directory that _CreateLockFilePath returned (VarLockFilePath),
+            // where the Lock file is created, not the raw LockFilePath with its placeholders.
+            return Path.Combine(VarLockFilePath, DefaultLockFileName);
         }
 
         /// <summary>
@@ -604,9 +603,9 @@ namespace Lanvifen.Equipment.Config
             string path = string.Empty;
             try
             {
-                // A null or empty argument makes this line throw. The catch then returns the
-                // still-empty path, so callers can receive an empty string.
-                if (LockFilePath.Substring(0, 1) == "%")
+                // An empty argument takes the else branch and falls back to DefaultDocDirectory
+                // below; a null one throws and the catch returns the still-empty path.
+                if (LockFilePath.StartsWith("%"))
                 {
                     // Placeholders are tested in this order and only the first one found is
                     // replaced, keeping any text around it. For example, "%SureFile%\lock" with
@@ -686,7 +685,7 @@ namespace Lanvifen.Equipment.Config
             string path = string.Empty;
             try
             {
-                if (DefSettingPath.Substring(0, 1) == "%")
+                if (DefSettingPath.StartsWith("%"))
                 {
                     if (DefSettingPath.Contains("%SureFile%"))
                     {

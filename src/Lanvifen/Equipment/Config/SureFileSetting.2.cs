@@ -73,6 +73,7 @@ namespace Lanvifen.Equipment.Config
 			this.DefLog = RegistryIO.GetValue("App\\Config\\", "DefLog", "");
 			this.DefTmp = RegistryIO.GetValue("App\\Config\\", "DefTmp", "");
 			this.DefSetting = RegistryIO.GetValue("App\\Config\\", "DefSetting", "");
+			this.DepartmentFolder = RegistryIO.GetValue("App\\Config\\", "DepartmentFolder", "");
 			this.DesktopNotice = RegistryIO.GetValue("App\\Config\\", "DesktopNotice", "");
 			this.DttmFormat = RegistryIO.GetValue("App\\Config\\", "DttmFormat", "");
 			this.FileDetectionWaitTime = RegistryIO.GetValue("App\\Config\\", "FileDetectionWaitTime", "");

@@ -165,6 +165,7 @@ namespace Lanvifen.Equipment.Config
             // DefSetting is read after DefTmp, unlike the order of the field declarations above.
             // The calls do not depend on each other, so their order has no effect on the result.
             DefSetting = RegistryIO.GetValue("App\\Config\\", "DefSetting", "");
+            DepartmentFolder = RegistryIO.GetValue("App\\Config\\", "DepartmentFolder", "");
             DesktopNotice = RegistryIO.GetValue("App\\Config\\", "DesktopNotice", "");
             DttmFormat = RegistryIO.GetValue("App\\Config\\", "DttmFormat", "");
             FileDetectionWaitTime = RegistryIO.GetValue("App\\Config\\", "FileDetectionWaitTime", "");

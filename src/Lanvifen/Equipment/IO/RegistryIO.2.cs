@@ -168,6 +168,7 @@ namespace Lanvifen.Equipment.IO
 							hasEffect = true;
 						} // 不要レジストリーを削除
 					}
+					key2.Close();
 				}
 			}
 			rk.Close();

@@ -194,7 +194,7 @@ namespace Lanvifen.Equipment.Log
 				}
 				else
 				{	// インストールされているフォルダに書込み権限がない場合
-					_OutputPath = Path.Combine(CurrentConfig.DefaultLogDirectory, CurrentConfig.DefaultLogDirectory);
+					_OutputPath = CurrentConfig.DefaultLogDirectory;
 				}
 			}
 			catch

@@ -54,7 +54,7 @@ namespace Lanvifen.Equipment.Log
                 if (isAdmin) {
                     _OutputPath = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), CurrentConfig.DefaultLogDirectory);
                 } else {
-                    _OutputPath = Path.Combine(CurrentConfig.DefaultLogDirectory, CurrentConfig.DefaultLogDirectory);
+                    _OutputPath = CurrentConfig.DefaultLogDirectory;
                 }
             } catch { }
             return _OutputPath;

@@ -77,6 +77,8 @@ namespace Lanvifen.Equipment.Web
 		{
 			try
 			{
+				_Web.DownloadDataCompleted -= web_DownloadDataCompleted;
+				_Web.DownloadProgressChanged -= web_DownloadProgressChanged;
 				_Web.DownloadDataCompleted += new DownloadDataCompletedEventHandler(web_DownloadDataCompleted);
 				_Web.DownloadProgressChanged += new DownloadProgressChangedEventHandler(web_DownloadProgressChanged);
 				_Web.Encoding = enc;

@@ -90,6 +90,8 @@ namespace Lanvifen.Equipment.Web
         /// <param name="isRaiseException">エラーを受け流しするかを指定します</param>
         public void DownloadToTextStream(string url, Encoding enc, bool isRaiseException) {
             try {
+                _Web.DownloadDataCompleted -= web_DownloadDataCompleted;
+                _Web.DownloadProgressChanged -= web_DownloadProgressChanged;
                 _Web.DownloadDataCompleted += new DownloadDataCompletedEventHandler(web_DownloadDataCompleted);
                 _Web.DownloadProgressChanged += new DownloadProgressChangedEventHandler(web_DownloadProgressChanged);
 
