@@ -96,6 +96,28 @@ namespace SureFile.Tests
         }
 
         [Fact]
+        public void BrowsedTransferFolderIsDroppedByCancel()
+        {
+            Click(_frm, "MenuItemConfig_Click");
+            var chosen = Path.Combine(_dir, "chosen");
+            var dialog = Get<FolderBrowserDialog>(_frm, "folderBrowserDlg");
+            // Picks the folder in the browse dialog and presses its OK.
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                var f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.Modal);
+                if (f != null) { dialog.SelectedPath = chosen; f.DialogResult = DialogResult.OK; }
+            };
+            timer.Start();
+            Click(_frm, "btnChangeTransferFolder_Click");
+            timer.Dispose();
+            Assert.Equal(chosen, Get<TextBox>(_frm, "txtTransferFolder").Text);
+
+            Click(_frm, "btnCancel_Click");
+            Assert.Equal(Path.Combine(_dir, "pics"), CurrentConfig.TransferFolderPath);
+        }
+
+        [Fact]
         public void InputCheckShowsItsMessageAndSavesNothing()
         {
             Click(_frm, "MenuItemConfig_Click");

@@ -102,6 +102,25 @@ namespace SureFile.Tests
         }
 
         [Fact]
+        public void ImportFolderIsWatchedWhenTheWatchedFolderIsMissing()
+        {
+            CurrentConfig.IsMonitorFolder = true;
+            CurrentConfig.MonitoringFolderPath = Path.Combine(_root, "missing");
+            // Closes the constructor's warning on the missing folder.
+            var timer = new System.Windows.Forms.Timer { Interval = 50 };
+            timer.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList().ForEach(f => f.Close());
+            timer.Start();
+            using (var frm = new FrmMain())
+            {
+                timer.Dispose();
+                typeof(FrmMain).GetMethod("_RefreshTasks", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(frm, null);
+                var imp = (FileSystemWatcher)typeof(FrmMain).GetField("impFileSystemWatcher", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(frm);
+                Assert.Equal(CurrentConfig.DefaultImpDirectory, imp.Path);
+                Assert.True(imp.EnableRaisingEvents);
+            }
+        }
+
+        [Fact]
         public void DestinationFolderAndFileNameFollowTheSettings()
         {
             // a second photo with IMG_0001's capture time gets the same name: it must not overwrite

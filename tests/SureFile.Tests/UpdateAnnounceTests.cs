@@ -4,10 +4,13 @@ using System.Globalization;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Threading;
+using System.Windows.Forms;
 using Lanvifen.Equipment.Config;
 using SureFile.AppLogic;
+using SureFile.Forms;
 using Xunit;
 
 namespace SureFile.Tests
@@ -109,6 +112,26 @@ namespace SureFile.Tests
             Assert.Equal("3.9", Update("3,9,SureFile,2027/01/15,http://127.0.0.1/dl/\n3,1,SureFile,2025/04/01,http://127.0.0.1/old/\n", out found));
             var v = found.Single();
             Assert.Equal(new[] { "SureFile", "2027/01/15", "http://127.0.0.1/dl/" }, new[] { v.ProductNm, v.ReleaseDt, v.Url });
+        }
+
+        [Fact]
+        public void UpdateListFormHidesOnTheUsersCloseButLetsAnExitClose()
+        {
+            List<UpdateCheck.VersionInfo> found;
+            Update("3,9,SureFile,2027/01/15,http://127.0.0.1/dl/\n", out found);
+            using (var frm = new FrmHigherVersion())
+            {
+                frm.SetHigherVersion(found);
+                frm.Show();
+                var closing = typeof(FrmHigherVersion).GetMethod("FrmHigherVersion_FormClosing", BindingFlags.NonPublic | BindingFlags.Instance);
+                var user = new FormClosingEventArgs(CloseReason.UserClosing, false);
+                closing.Invoke(frm, new object[] { frm, user });
+                Assert.True(user.Cancel);
+                Assert.False(frm.Visible);
+                var exit = new FormClosingEventArgs(CloseReason.ApplicationExitCall, false);
+                closing.Invoke(frm, new object[] { frm, exit });
+                Assert.False(exit.Cancel);
+            }
         }
 
         [Theory]

@@ -135,9 +135,12 @@ namespace SureFile.Forms
         /// </summary>
         private void FrmHigherVersion_FormClosing(object sender, System.Windows.Forms.FormClosingEventArgs e)
         {
-            //非表示
-            e.Cancel = true;
-            this.Hide();
+            //非表示（終了・シャットダウン時は閉じる）
+            if (e.CloseReason == System.Windows.Forms.CloseReason.UserClosing)
+            {
+                e.Cancel = true;
+                this.Hide();
+            }
         }
 
         /// <summary>

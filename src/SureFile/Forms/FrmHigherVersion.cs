@@ -93,10 +93,13 @@ namespace SureFile.Forms
 
         private void FrmHigherVersion_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // Cancelling every close and hiding instead keeps the instance and its controls alive
-            // for the next SetHigherVersion call.
-            e.Cancel = true;
-            this.Hide();
+            // Cancelling the user's close and hiding instead keeps the instance and its controls
+            // alive for the next SetHigherVersion call; an exit or shutdown goes ahead.
+            if (e.CloseReason == CloseReason.UserClosing)
+            {
+                e.Cancel = true;
+                this.Hide();
+            }
         }
     }
 }

@@ -69,7 +69,7 @@ namespace SureFile.Forms
             {
                 //Webサイトへ接続
                 this.Hide();
-                Process.Start("http://www.dental-vendor.example/surefile/");
+                Process.Start(DOWNLOAD_SITE_URL);
             }
             catch
             {

@@ -218,9 +218,10 @@ namespace SureFile.Forms
                 //ログオフ、およびシャットダウン
                 if (m.Msg == (int)WM.WM_QUERYENDSESSION || m.Msg == (int)WM.WM_QUIT)
                 {
-                    base.WndProc(ref m);
-                    //終了処理
+                    //終了処理（アイコンを消してから既定の処理）
                     _Quit();
+                    base.WndProc(ref m);
+                    return;
                 }
                 //ストレージ挿抜イベント
                 if (!_StorageMon.HandleStorageEvent(ref m))
@@ -275,6 +276,8 @@ namespace SureFile.Forms
                     rdoAutoTransfer.Enabled = false;
                 }
 
+                //OKで閉じたサブフォームを再生成
+                if (_FrmSub == null) _FrmSub = new FrmSub();
                 //詳細設定画面
                 _FrmSub.IsXMLExport = Config.CurrentConfig.IsXMLExport;
                 _FrmSub.IsZeroPadding = Config.CurrentConfig.IsPaddingZero;
@@ -363,7 +366,7 @@ namespace SureFile.Forms
             //ファイルシステム監視
             try
             {
-                if (Config.CurrentConfig.IsMonitorFolder && Config.CurrentConfig.MonitoringFolderPath != String.Empty)
+                if (Config.CurrentConfig.IsMonitorFolder && Config.CurrentConfig.MonitoringFolderPath != String.Empty && Directory.Exists(Config.CurrentConfig.MonitoringFolderPath))
                 {
                     fileSystemWatcher.Path = Config.CurrentConfig.MonitoringFolderPath;
                     fileSystemWatcher.EnableRaisingEvents = true;
@@ -474,7 +477,8 @@ namespace SureFile.Forms
                 //転送先フォルダが監視対象フォルダと同一ディレクトリにある
                 if (chkMonitorFolder.Checked)
                 {
-                    if (txtTransferFolder.Text.Contains(txtMonitorFolder.Text))
+                    if ((txtTransferFolder.Text.Trim().TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar)
+                        .StartsWith(txtMonitorFolder.Text.Trim().TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase))
                     {
                         MessageBox.Show(
                               Properties.Resources.ErrMessage_InputCheckErr0006
@@ -727,7 +731,7 @@ namespace SureFile.Forms
                 catch { }
                 if (folderBrowserDlg.ShowDialog(this) == DialogResult.OK)
                 {
-                    txtMonitorFolder.Text = Config.CurrentConfig.MonitoringFolderPath = folderBrowserDlg.SelectedPath;
+                    txtMonitorFolder.Text = folderBrowserDlg.SelectedPath;
                 }
             }
             catch { }
@@ -746,7 +750,7 @@ namespace SureFile.Forms
                 catch { }
                 if (folderBrowserDlg.ShowDialog(this) == DialogResult.OK)
                 {
-                    txtTransferFolder.Text = Config.CurrentConfig.TransferFolderPath = folderBrowserDlg.SelectedPath;
+                    txtTransferFolder.Text = folderBrowserDlg.SelectedPath;
                 }
             }
             catch { }
@@ -764,7 +768,7 @@ namespace SureFile.Forms
                 catch { }
                 if (folderBrowserDlg.ShowDialog(this) == DialogResult.OK)
                 {
-                    txtTransferMOVFolder.Text = Config.CurrentConfig.TransferMovFolderPath = folderBrowserDlg.SelectedPath;
+                    txtTransferMOVFolder.Text = folderBrowserDlg.SelectedPath;
                 }
             }
             catch { }
@@ -960,6 +964,7 @@ namespace SureFile.Forms
                         _ShowMainForm();
                     }
                 }
+                ofd.Dispose();
             }
             catch { }
         }
@@ -987,6 +992,7 @@ namespace SureFile.Forms
                         LogWriter.Write(String.Format("設定情報をセーブしました（ファイル：{0}）。", selectedFileName)); 
                     else LogWriter.Write("設定情報のセーブに失敗しました。");
                 }
+                sfd.Dispose();
             }
             catch { }
         }
@@ -1231,6 +1237,7 @@ namespace SureFile.Forms
                 frm.OnWatched += new FrmAnnounce.EventOnWatched(frm_OnWatched);
                 frm.SetAnnounce(infoList);
                 frm.ShowDialog();
+                frm.Dispose();
             }
             catch { }
         }
@@ -1455,6 +1462,7 @@ namespace SureFile.Forms
 
                 //メッセージボックス表示
                 frm.ShowDialog();
+                frm.Dispose();
             }
         }
         /// <summary>

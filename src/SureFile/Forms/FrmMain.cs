@@ -331,10 +331,12 @@ namespace SureFile.Forms
                 //アプリケーションの終了がリクエストされている
                 if (m.Msg == (int)WM.WM_QUIT || m.Msg == (int)WM.WM_QUERYENDSESSION)
                 {
-                	// The default handling runs first, then _Quit disposes the child forms and
-                	// ends the process.
-                	base.WndProc(ref m);
+                    // _Quit disposes the child forms and hides the tray icon first, so the default
+                    // handling no longer cancels the close and the session end goes ahead; the
+                    // message gets the default handling once.
                     _Quit();
+                    base.WndProc(ref m);
+                    return;
                 }
                 
                 // ストレージ監視
@@ -730,7 +732,8 @@ namespace SureFile.Forms
             {
                 // 監視フォルダの変更
                 if (CurrentConfig.IsMonitorFolder &&
-                    CurrentConfig.MonitoringFolderPath != string.Empty)
+                    CurrentConfig.MonitoringFolderPath != string.Empty &&
+                    Directory.Exists(CurrentConfig.MonitoringFolderPath))
                 {
                     // The path is set before events are turned on. An unchecked box or an empty
                     // path only stops events and leaves the old path in place.
@@ -854,11 +857,12 @@ namespace SureFile.Forms
                 }
 
                 // 無限ループ制御
-                if (chkMonitorFolder.Checked && sTransferFolderPath.Contains(txtMonitorFolder.Text))
+                if (chkMonitorFolder.Checked && (sTransferFolderPath.Trim().TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar)
+                    .StartsWith(txtMonitorFolder.Text.Trim().TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase))
                 {
-                    // Plain substring test: a monitored "C:\Photos" rejects a transfer folder
-                    // "C:\Photos\Out", and also "C:\Photos2". This keeps copied files from landing
-                    // in the watched tree and raising Created again.
+                    // A monitored "C:\Photos" rejects the transfer folder "C:\Photos" or
+                    // "C:\Photos\Out", not "C:\Photos2". This keeps copied files from landing in
+                    // the watched tree and raising Created again.
                     MessageBox.Show(Properties.Resources.ErrMessage_InputCheckErr0006,
                         formatMessageText(Properties.Resources.MessageBoxCaptionErr),
                         MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -1187,9 +1191,8 @@ namespace SureFile.Forms
 
                 if (folderBrowserDlg.ShowDialog(this) == DialogResult.OK)
                 {
-                    // The choice goes into CurrentConfig at once, before OK or Apply, and
-                    // SaveRegistry is not called here.
-                    txtMonitorFolder.Text = CurrentConfig.MonitoringFolderPath = folderBrowserDlg.SelectedPath;
+                    // Only the text box takes the choice; OK or Apply stores it in CurrentConfig.
+                    txtMonitorFolder.Text = folderBrowserDlg.SelectedPath;
                 }
             }
             catch
@@ -1228,13 +1231,13 @@ namespace SureFile.Forms
                     // comboboxの表示とcheckedlistboxの表示を切り替え
                     if (CurrentConfig.IsUseComboboxTransferFolder == 1)
                     {
-                        // The control that receives the path depends on the mode; CurrentConfig is
-                        // updated in the same assignment.
-                        txtTransferFolder.Text = CurrentConfig.TransferFolderPath = folderBrowserDlg.SelectedPath;
+                        // The control that receives the path depends on the mode; OK or Apply
+                        // stores it in CurrentConfig.
+                        txtTransferFolder.Text = folderBrowserDlg.SelectedPath;
                     }
                     else if (CurrentConfig.IsUseComboboxTransferFolder == 2)
                     {
-                        cboTransferFolder.Text = CurrentConfig.TransferFolderPath = folderBrowserDlg.SelectedPath;
+                        cboTransferFolder.Text = folderBrowserDlg.SelectedPath;
                     }
                     else
                     {
@@ -1277,13 +1280,12 @@ namespace SureFile.Forms
                     // comboboxの表示とcheckedlistboxの表示を切り替え
                     if (CurrentConfig.IsUseComboboxTransferFolder == 1)
                     {
-                        // As for the image folder, the chosen movie path goes into CurrentConfig
-                        // at once.
-                        txtTransferMOVFolder.Text = CurrentConfig.TransferMovFolderPath = folderBrowserDlg.SelectedPath;
+                        // As for the image folder, OK or Apply stores the chosen movie path.
+                        txtTransferMOVFolder.Text = folderBrowserDlg.SelectedPath;
                     }
                     else if (CurrentConfig.IsUseComboboxTransferFolder == 2)
                     {
-                        cboTransferMOVFolder.Text = CurrentConfig.TransferMovFolderPath = folderBrowserDlg.SelectedPath;
+                        cboTransferMOVFolder.Text = folderBrowserDlg.SelectedPath;
                     }
                     else
                     {
@@ -1585,8 +1587,7 @@ namespace SureFile.Forms
                         _ShowMainForm();
                     }
                 }
-
-
+                openFileDlg.Dispose();
             }
             catch
             {
@@ -1630,6 +1631,7 @@ namespace SureFile.Forms
                         LogWriter.Write("設定情報のセーブに失敗しました。");
                     }
                 }
+                saveFileDlg.Dispose();
             }
             catch
             {
@@ -2202,6 +2204,7 @@ namespace SureFile.Forms
 
                 frm.SetAnnounce(infoList);
                 frm.ShowDialog();
+                frm.Dispose();
 
             }
             catch
@@ -2499,7 +2502,7 @@ namespace SureFile.Forms
                     player.Play();
                 }
                 frm.ShowDialog();
-                
+                frm.Dispose();
             }
         }
 
