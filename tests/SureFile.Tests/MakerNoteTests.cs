@@ -61,6 +61,7 @@ namespace SureFile.Tests
 
             Assert.Equal("1002", detail.MakerNote.PatientId);
             Assert.Equal("SATO HANAKO", detail.MakerNote.PatientNm);
+            Assert.Equal(major >= 4 ? "Sample Dental Clinic" : "", detail.MakerNote.CameraOwner);
             Assert.Equal("2026-12-01 100000_" + modeName + ".JPG", detail.TransferOriginalFileNm);
         }
 

@@ -143,6 +143,9 @@ namespace SureFile.Tests
         // a version that is no number ends the whole check as a failure, as does a failed download
         [InlineData("4,0,SureFile,2030/01/01,u\nx,1,SureFile,2030/01/01,u\n", "error")]
         [InlineData(null, "error")]
+        // minor versions compare as whole numbers (3.10 is above 3.2); one row without a line end
+        [InlineData("3,10,SureFile,2030/01/01,u\n3,1,SureFile,2025/04/01,u\n", "3.10")]
+        [InlineData("4,0,SureFile,2030/01/01,u", "4.0")]
         public void UpdateListRules(string body, string expected)
         {
             List<UpdateCheck.VersionInfo> found;

@@ -71,8 +71,8 @@ namespace SureFile.AppLogic
         /// <returns></returns>
         public int SetTargetFilesInDirectory(string baseDir)
         {
-            // Walks baseDir and every subfolder and adds each qualifying photo, returning
-            // Items.Count. A file needs a configured extension, and it must either sit under the
+            // Walks baseDir and every readable subfolder (one it may not read is logged and
+            // skipped) and adds each qualifying photo, returning Items.Count. A file needs a configured extension, and it must either sit under the
             // import folder or have no hidden attribute on itself or any parent folder. Because
             // the condition uses ||, import-folder files skip the hidden check entirely. Any
             // exception returns 0, but entries added before the failure stay in Items and
@@ -89,7 +89,7 @@ namespace SureFile.AppLogic
 
 
                 // ディレクトリ配下のファイル取得（再帰的）
-                foreach (var fileFullPath in Directory.GetFiles(baseDir, "*", SearchOption.AllDirectories))
+                foreach (var fileFullPath in _GetFilesInDirectory(baseDir))
                 {
                     // 拡張子取得（拡張子にドット(.)が入らないように置換え）
                     string ext = Path.GetExtension(fileFullPath).Replace(".", "");
@@ -119,6 +119,26 @@ namespace SureFile.AppLogic
             }
         }
 
+        /// <summary>
+        /// ディレクトリ配下のファイルを再帰的に取得する（読み込めないフォルダはログに残して飛ばす）
+        /// </summary>
+        private static List<string> _GetFilesInDirectory(string dir)
+        {
+            var files = new List<string>();
+            try
+            {
+                files.AddRange(Directory.GetFiles(dir));
+                foreach (var subDir in Directory.GetDirectories(dir))
+                {
+                    files.AddRange(_GetFilesInDirectory(subDir));
+                }
+            }
+            catch (UnauthorizedAccessException ex)
+            {
+                LogWriter.WriteErr(string.Format("フォルダを読み込めません。({0}) {1}", dir, ex.Message));
+            }
+            return files;
+        }
 
         public int SetTargetFile(string filePath)
         {

@@ -200,7 +200,7 @@ namespace SureFile.AppLogic
                         Array.Copy(MakerNotes, 0, this.Notes, 0, 15);
 
                         // 暗号化された部分を復号化し、Notesに格納する
-                        this._DecriptMakerNote(16, 2048, key, iv);  // 必ず16バイト間隔で区切られている
+                        if (!this._DecriptMakerNote(16, 2048, key, iv)) return false;  // 必ず16バイト間隔で区切られている
 
                         // 復号化したメーカーノートを領域ごとに分解する
                         this.CustomMode = string.Empty;       // ファイルバージョン2ではカスタムモード未設定
@@ -319,7 +319,7 @@ namespace SureFile.AppLogic
                         Array.Copy(MakerNotes, 0, this.Notes, 0, 15);
 
                         // 暗号化された部分を復号化し、Notesに格納する
-                        this._DecriptMakerNote(16, 2048, key, iv);  // 必ず16バイト間隔で区切られている
+                        if (!this._DecriptMakerNote(16, 2048, key, iv)) return false;  // 必ず16バイト間隔で区切られている
 
                         // 復号化したメーカーノートを領域ごとに分解する
                         this.CustomMode = string.Empty;       // ファイルバージョン3ではカスタムモード未設定
@@ -439,7 +439,7 @@ namespace SureFile.AppLogic
                         Array.Copy(MakerNotes, 0, this.Notes, 0, 47);
 
                         // 暗号化された部分を復号化し、Notesに格納する
-                        this._DecriptMakerNote(48, 3072, key, iv);  // 必ず16バイト間隔で区切られている
+                        if (!this._DecriptMakerNote(48, 3072, key, iv)) return false;  // 必ず16バイト間隔で区切られている
 
                         // 復号化したメーカーノートを領域ごとに分解する
                         this.CustomMode = this.GetByByte(99).ToString("X2");
@@ -736,7 +736,7 @@ namespace SureFile.AppLogic
                 this.EncryptType = MakerNotes[10].ToString("X2");                           // 暗号化方式
 
                 // バージョン情報による追加取得
-                if (MajorVersion == 4)
+                if (MajorVersion == 4 || MajorVersion == 5)
                 {
                     // 撮影装置情報
                     this.CameraOwner = this._TruncateStr(System.Text.Encoding.ASCII.GetString(this._GetBytes(MakerNotes, 11, 30)), "\0").Trim('\0').Trim();   // カメラオーナー

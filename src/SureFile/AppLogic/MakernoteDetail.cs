@@ -149,7 +149,7 @@ namespace SureFile.AppLogic
                         #region Ver2.X
                         Notes = new byte[2048];
                         Array.Copy(MakerNotes, 0, Notes, 0, 15);
-                        _DecriptMakerNote(16, 2048, key, iv);
+                        if (!_DecriptMakerNote(16, 2048, key, iv)) return false;
 
                         CustomMode = string.Empty;
                         Magnification = GetByByte(100).ToString("X2");
@@ -249,7 +249,7 @@ namespace SureFile.AppLogic
                         #region Ver3.X
                         Notes = new byte[2048];
                         Array.Copy(MakerNotes, 0, Notes, 0, 15);
-                        _DecriptMakerNote(16, 2048, key, iv);
+                        if (!_DecriptMakerNote(16, 2048, key, iv)) return false;
 
                         CustomMode = string.Empty;
                         Magnification = GetByByte(100).ToString("X2");
@@ -350,7 +350,7 @@ namespace SureFile.AppLogic
                         #region Ver4.X
                         Notes = new byte[3072];
                         Array.Copy(MakerNotes, 0, Notes, 0, 47);
-                        _DecriptMakerNote(48, 3072, key, iv);
+                        if (!_DecriptMakerNote(48, 3072, key, iv)) return false;
 
                         CustomMode = GetByByte(99).ToString("X2");
                         Magnification = GetByByte(100).ToString("X2");
@@ -605,7 +605,7 @@ namespace SureFile.AppLogic
                 SerialNo = Encoding.ASCII.GetString(_GetBytes(MakerNotes, 2, 9));
                 EncryptType = MakerNotes[10].ToString("X2");
 
-                if (this.MajorVersion == 4)
+                if (this.MajorVersion == 4 || this.MajorVersion == 5)
                 {
                     CameraOwner = _TruncateStr(Encoding.ASCII.GetString(_GetBytes(MakerNotes, 11, 30)), "\0").Trim('\0').Trim();
                     if (MakerNotes[31].ToString("X2").Equals("00")) CameraIdentChar = string.Empty;

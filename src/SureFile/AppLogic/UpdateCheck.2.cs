@@ -101,7 +101,7 @@ namespace SureFile.AppLogic
                 s = UTF8Encoding.UTF8.GetString(stream);
 
                 //BOMが現れるからここで消しとく
-                if (s.StartsWith("\xfeff"))
+                if (s.StartsWith("\xfeff", StringComparison.Ordinal))
                 {
                     s = s.Substring(1);
                 }
@@ -121,12 +121,12 @@ namespace SureFile.AppLogic
                 }
                 else
                 {
-                    buf = null;
+                    buf = new string[] { s };
                 }
 
                 string[] infoBuf = null;
-                double cur = 0, var = 0; //バージョン情報
-                cur = double.Parse(Lanvifen.Equipment.Util.CurrentAssembly.Major.ToString()+"."+Lanvifen.Equipment.Util.CurrentAssembly.Minor.ToString());
+                Version cur = null, var = null; //バージョン情報
+                cur = new Version(Lanvifen.Equipment.Util.CurrentAssembly.Major, Lanvifen.Equipment.Util.CurrentAssembly.Minor);
 
                 List<VersionInfo> returnVal = new List<VersionInfo>();
 
@@ -137,7 +137,7 @@ namespace SureFile.AppLogic
                     if (infoBuf.Length == 5)
                     {
                         //メジャーとマイナーを数値にして比較する
-                        var = double.Parse(infoBuf[0].Trim() + "." + infoBuf[1].Trim());
+                        var = new Version(int.Parse(infoBuf[0].Trim()), int.Parse(infoBuf[1].Trim()));
                         if (var > cur)
                         {
                             returnVal.Add(new VersionInfo(infoBuf[0].Trim(),

@@ -154,15 +154,15 @@ namespace SureFile.AppLogic
                 {
                     lines = src.Split('\n');
                 }
-                else
-                    lines = null;
+                else // 一行のみ（改行なし）
+                    lines = new string[] { src };
 
                 string[] temp = null;
-                double version = 0;
+                Version version = null;
                 List<VersionInfo> verList = new List<VersionInfo>();
-                // Major 1 and minor 2 give 1.2, and rows compare numerically against it. For
-                // example, 1.10 parses as 1.1, which is not above 1.2.
-                version = double.Parse(Util.CurrentAssembly.Major.ToString() + "." + Util.CurrentAssembly.Minor.ToString());
+                // Major 1 and minor 2 give 1.2, and rows compare major, then minor, as whole
+                // numbers against it. For example, 1.10 is above 1.2.
+                version = new Version(Util.CurrentAssembly.Major, Util.CurrentAssembly.Minor);
 
                 foreach (string item in lines)
                 {
@@ -174,7 +174,7 @@ namespace SureFile.AppLogic
                     // whole check.
                     if (temp.Length != 5)
                         continue;
-                    if (double.Parse(temp[0].Trim() + "." + temp[1].Trim()) > version)
+                    if (new Version(int.Parse(temp[0].Trim()), int.Parse(temp[1].Trim())) > version)
                         verList.Add(new VersionInfo(temp[0].Trim(), temp[1].Trim(), temp[2].Trim(), temp[3].Trim(), temp[4].Trim()));
                 }
 

@@ -352,6 +352,7 @@ namespace SureFile.Model
 				{
 					HashAlgorithm hashAlgorithm = new SHA1CryptoServiceProvider();
 					byte[] hash = hashAlgorithm.ComputeHash(fstream);
+					hashAlgorithm.Dispose();
 					hashString = BitConverter.ToString(hash).ToLower().Replace("-", ""); 
 				}
 
