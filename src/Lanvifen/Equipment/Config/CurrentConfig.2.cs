@@ -246,7 +246,7 @@ namespace Lanvifen.Equipment.Config
 		/// <returns></returns>
 		public static string GetLockFileFullPath()
 		{
-			return Path.Combine(LockFilePath, DefaultLockFileName);
+			return Path.Combine(VarLockFilePath, DefaultLockFileName);	// 展開済みの出力先
 		}
 		/// <summary>
 		/// settingファイルのフルパスを取得
