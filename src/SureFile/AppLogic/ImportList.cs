@@ -72,11 +72,12 @@ namespace SureFile.AppLogic
         public int SetTargetFilesInDirectory(string baseDir)
         {
             // Walks baseDir and every readable subfolder (one it may not read is logged and
-            // skipped) and adds each qualifying photo, returning Items.Count. A file needs a configured extension, and it must either sit under the
-            // import folder or have no hidden attribute on itself or any parent folder. Because
-            // the condition uses ||, import-folder files skip the hidden check entirely. Any
-            // exception returns 0, but entries added before the failure stay in Items and
-            // TotalBytes is then not recomputed.
+            // skipped) and adds each qualifying photo, returning Items.Count. A file needs a
+            // configured extension, and it must either sit under the import folder or have no
+            // hidden attribute on itself or any parent folder. Because the condition uses ||,
+            // import-folder files skip the hidden check entirely. Any exception returns 0, but
+            // entries added before the failure stay in Items and TotalBytes is then not
+            // recomputed.
             try
             {
                 ListDetail detail = null;

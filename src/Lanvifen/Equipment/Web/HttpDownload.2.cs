@@ -44,6 +44,9 @@ namespace Lanvifen.Equipment.Web
 		
 		public HttpDownload()
 		{
+			// イベントはここで一度だけ登録する（ダウンロードの度に重複しない）
+			_Web.DownloadDataCompleted += new DownloadDataCompletedEventHandler(web_DownloadDataCompleted);
+			_Web.DownloadProgressChanged += new DownloadProgressChangedEventHandler(web_DownloadProgressChanged);
 			try
 			{
 				_Web.Proxy = WebRequest.GetSystemWebProxy();
@@ -77,10 +80,6 @@ namespace Lanvifen.Equipment.Web
 		{
 			try
 			{
-				_Web.DownloadDataCompleted -= web_DownloadDataCompleted;
-				_Web.DownloadProgressChanged -= web_DownloadProgressChanged;
-				_Web.DownloadDataCompleted += new DownloadDataCompletedEventHandler(web_DownloadDataCompleted);
-				_Web.DownloadProgressChanged += new DownloadProgressChangedEventHandler(web_DownloadProgressChanged);
 				_Web.Encoding = enc;
 				_Web.DownloadDataAsync(new Uri(url));	// ダウンロードを非同期で実行
 			}

@@ -74,6 +74,9 @@ namespace Lanvifen.Equipment.Web
         /// </summary>
         public HttpDownload()
         {
+            // Hooked once here, so each download raises its events once however often it runs.
+            _Web.DownloadDataCompleted += new DownloadDataCompletedEventHandler(web_DownloadDataCompleted);
+            _Web.DownloadProgressChanged += new DownloadProgressChangedEventHandler(web_DownloadProgressChanged);
             try {
                 _Web.Proxy = System.Net.WebRequest.GetSystemWebProxy();
             }
@@ -90,11 +93,6 @@ namespace Lanvifen.Equipment.Web
         /// <param name="isRaiseException">エラーを受け流しするかを指定します</param>
         public void DownloadToTextStream(string url, Encoding enc, bool isRaiseException) {
             try {
-                _Web.DownloadDataCompleted -= web_DownloadDataCompleted;
-                _Web.DownloadProgressChanged -= web_DownloadProgressChanged;
-                _Web.DownloadDataCompleted += new DownloadDataCompletedEventHandler(web_DownloadDataCompleted);
-                _Web.DownloadProgressChanged += new DownloadProgressChangedEventHandler(web_DownloadProgressChanged);
-
                 _Web.Encoding = enc;
                 _Web.DownloadDataAsync(new Uri(url));
             }
