@@ -86,9 +86,9 @@ namespace SureFile
 
                 Application.EnableVisualStyles();
                 Application.SetCompatibleTextRenderingDefault(false);
-                RegistryIO.BaseKey = @"HKEY_CURRENT_USER\Software\";
-                RegistryIO.CompanyNameKey = @"Garrelix\";
-                RegistryIO.AppNameKey = @"SureFileIntegrate\";
+                RegistryIO.BaseKey = CurrentConfig.RegBaseKey;
+                RegistryIO.CompanyNameKey = CurrentConfig.RegCompanyNameKey;
+                RegistryIO.AppNameKey = CurrentConfig.RegAppNameKey;
                 // GetCommandLineArgs includes the program path as its first element, and that path
                 // matches no switch. Each argument is trimmed and upper-cased, so /l and /L act
                 // alike, and unknown arguments are ignored. When both /EN and /JP are given, the
@@ -133,7 +133,7 @@ namespace SureFile
                 // The Data/initialize value in setup.ini picks the branch. Exactly 0 runs the
                 // first-start sequence. A missing key or file gives the empty default, which, like
                 // any other value, takes the registry branch.
-                string iniPath = Path.Combine(CurrentConfig.DefaultDocDirectory, "setup.ini");
+                string iniPath = Path.Combine(CurrentConfig.DefaultDocDirectory, CurrentConfig.DefaultSetupIniFileName);
                 var sb = new StringBuilder(255);
                 GetPrivateProfileString("Data", "initialize", "", sb, 255, iniPath);
 

@@ -13,7 +13,7 @@ using Xunit;
 
 namespace SureFile.Tests
 {
-    // Start-up branches of Program.Main (issue 7). They share HKCU, HKLM and the static settings.
+    // Start-up branches of Program.Main. They share HKCU, HKLM and the static settings.
     [CollectionDefinition("StartBranches", DisableParallelization = true)]
     public class StartBranchCollection { }
 

@@ -430,7 +430,7 @@ namespace SureFile.AppLogic
             // 患者生年月日
             string patientBriths = string.Empty;
             // \を除く
-            string strDate = orgDateTime.ToString("yyyy-MM-dd HHmmss");
+            string strDate = orgDateTime.ToString(Config.CurrentConfig.TransferFileNmFormat);
             // ExifOriginalDateTime.Value throws when it is null, so the caller must set it first,
             // as GetListDetail does.
             string strExt = string.Empty;
@@ -558,8 +558,7 @@ namespace SureFile.AppLogic
                         strShootingMode = "Name";
                         break;
                     default:
-                        // strShootingMode is still empty here, so unknown codes return "".
-                        strShootingMode = strShootingMode ?? "";
+                        strShootingMode = "";
                         break;
                 }
             }

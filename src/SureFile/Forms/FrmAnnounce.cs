@@ -8,16 +8,15 @@
  */
 using System;
 using System.Collections.Generic;
-using System.Text
-; using System.IO
-; using System.Diagnostics
-; using System.Drawing
-; using System.Threading
-; using System.Windows.Forms;
-using System.ComponentModel
-; using System.Reflection
-; using System.Globalization
-; using System.Threading;
+using System.Text;
+using System.IO;
+using System.Diagnostics;
+using System.Drawing;
+using System.Threading;
+using System.Windows.Forms;
+using System.ComponentModel;
+using System.Reflection;
+using System.Globalization;
 using SureFile.Properties;
 using SureFile.AppLogic;
 

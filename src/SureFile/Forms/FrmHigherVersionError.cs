@@ -4,16 +4,15 @@
  * OK hides it with a Cancel result.
  */
 using System;
-using System.Text
-; using System.IO
-; using System.Diagnostics
-; using System.Drawing
-; using System.Threading
-; using System.Windows.Forms;
-using System.ComponentModel
-; using System.Reflection
-; using System.Globalization
-; using System.Threading;
+using System.Text;
+using System.IO;
+using System.Diagnostics;
+using System.Drawing;
+using System.Threading;
+using System.Windows.Forms;
+using System.ComponentModel;
+using System.Reflection;
+using System.Globalization;
 using SureFile.Properties;
 using SureFile.AppLogic;
 

@@ -276,7 +276,7 @@ namespace SureFile.Forms
             // 1000 × 30 = 30000 ms. The tick runs _AutoUpdateCheck, which disables this timer in
             // its finally block, and nothing in this class turns it back on, so the automatic
             // check runs once, about 30 s after start.
-            checkTimer.Interval = (int)CHECKING_WAIT_SECONDS;
+            checkTimer.Interval = CHECKING_WAIT_SECONDS;
             checkTimer.Enabled = true;
 
             // ロックファイルタイマ間隔とカウンタ初期化
@@ -1012,7 +1012,7 @@ namespace SureFile.Forms
                 }
 
                 // 主に起動制御目的のファイルが存在している場合
-                if (File.Exists(Path.Combine(CurrentConfig.VarSettingFilePath, "Pause")))
+                if (File.Exists(Path.Combine(CurrentConfig.VarSettingFilePath, CurrentConfig.DefaultSettingFileName)))
                 {
                     // A file named Pause in VarSettingFilePath blocks drive imports only; the
                     // folder paths do not look for it.
@@ -1031,7 +1031,7 @@ namespace SureFile.Forms
                         // Polls the drive root for the marker file up to FormatedFileCheckTimes
                         // times, sleeping FormatedFileCheckInterval ms after each miss, the last
                         // one included. For example 3 × 500 holds the UI thread for up to 1500 ms.
-                        if (File.Exists(Path.Combine(args.Drive.Name, "ESP_SD")))
+                        if (File.Exists(Path.Combine(args.Drive.Name, CurrentConfig.SD_CARD_FORMATED_FILE)))
                         {
                             bFoundHiddenFile = true;
                             break;
@@ -1043,7 +1043,7 @@ namespace SureFile.Forms
                     // 隠しファイルが見つからない場合
                     if (!bFoundHiddenFile)
                     {
-                        Lanvifen.Equipment.Log.LogWriter.WriteDebug(string.Format("隠しファイル「{0}」が見つからないため取込は行われません", "ESP_SD"));
+                        Lanvifen.Equipment.Log.LogWriter.WriteDebug(string.Format("隠しファイル「{0}」が見つからないため取込は行われません", CurrentConfig.SD_CARD_FORMATED_FILE));
                         return;
                     }
                 }
@@ -1606,7 +1606,7 @@ namespace SureFile.Forms
                 SaveFileDialog saveFileDlg = new SaveFileDialog();
                 saveFileDlg.InitialDirectory = CurrentConfig.ExportSettingFolderPath;
                 // Suggests a default file name in the export folder.
-                saveFileDlg.FileName = "defconf.sfst";
+                saveFileDlg.FileName = CurrentConfig.SUREFILE_SETTING_FILE_NM;
                 saveFileDlg.Filter = Properties.Resources.SaveFileDialogFilter_SFST;
                 saveFileDlg.FilterIndex = 1;
 

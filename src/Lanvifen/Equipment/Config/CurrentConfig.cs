@@ -1144,12 +1144,12 @@ namespace Lanvifen.Equipment.Config
             try
             {
                 int count = 0;
-                string[] utfString = new string[list.Count];
-                foreach (string i in list)
+                string[] values = new string[list.Count];
+                foreach (string announceId in list)
                 {
-                    utfString[count++] = i;
+                    values[count++] = announceId;
                 }
-                return string.Join(",", utfString);
+                return string.Join(",", values);
             }
             catch
             {
@@ -1265,7 +1265,7 @@ namespace Lanvifen.Equipment.Config
                 RegistryIO.SetValue(RegConfigSubKey, "DefImp", string.IsNullOrEmpty(objConfig.DefImp) ? DefaultImpDirectory : objConfig.DefImp);
                 RegistryIO.SetValue(RegConfigSubKey, "AutoEject", string.IsNullOrEmpty(objConfig.AutoEject) ? IsAutoEject.ToString() : objConfig.AutoEject);
                 RegistryIO.SetValue(RegConfigSubKey, "FolderCheckInterval", string.IsNullOrEmpty(objConfig.FolderCheckInterval) ? FolderCheckInterval : objConfig.FolderCheckInterval);
-                RegistryIO.SetValue(RegConfigSubKey, "FileDetectionWaitTime", string.IsNullOrEmpty(objConfig.FileDetectionWaitTime) ? FileDetectionWaitTime.ToString() : objConfig.FileDetectionWaitTime);
+                RegistryIO.SetValue(RegConfigSubKey, "FileDetectionWaitTime", string.IsNullOrEmpty(objConfig.FileDetectionWaitTime) ? FileDetectionWaitTime : objConfig.FileDetectionWaitTime);
                 RegistryIO.SetValue(RegConfigSubKey, "FirstStartDelayTime", string.IsNullOrEmpty(objConfig.FirstStartDelayTime) ? FirstStartDelayTime : objConfig.FirstStartDelayTime);
                 RegistryIO.SetValue(RegConfigSubKey, "LockFilePath", string.IsNullOrEmpty(objConfig.LockFilePath) ? LockFilePath : objConfig.LockFilePath);
                 RegistryIO.SetValue(RegConfigSubKey, "IsLockFile", string.IsNullOrEmpty(objConfig.IsLockFile) ? IsLockFile.ToString() : objConfig.IsLockFile);
