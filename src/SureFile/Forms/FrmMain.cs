@@ -677,7 +677,7 @@ namespace SureFile.Forms
                 CurrentConfig.DttmFormat = _ConvertDTFormat(cboDateFormat.Text, false);
 
                 // サブ設定フォーム表示
-                CurrentConfig.IsXMLExport = _FrmSub.IsXMLExport; ;
+                CurrentConfig.IsXMLExport = _FrmSub.IsXMLExport;
                 // _FrmSub must be non-null here. A null reference would jump to the empty catch
                 // and skip SaveRegistry and everything after it.
                 CurrentConfig.IsPaddingZero = _FrmSub.IsZeroPadding;
