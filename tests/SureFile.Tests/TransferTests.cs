@@ -23,6 +23,24 @@ namespace SureFile.Tests
         readonly object[] _saved;
         readonly FieldInfo[] _fields = typeof(CurrentConfig).GetFields(BindingFlags.Public | BindingFlags.Static).Where(f => !f.IsLiteral && !f.IsInitOnly).ToArray();
         readonly SynchronizationContext _context = SynchronizationContext.Current;
+        readonly UiContext _ui = new UiContext();
+
+        /// <summary>
+        /// Stands for the UI thread's context: Post queues, Pump runs the queue on the test thread.
+        /// Mono's WindowsFormsSynchronizationContext posts to the first thread that made one, and xunit
+        /// may have run an earlier test class on another thread. So that a form the jobs show does not
+        /// put it back, AutoInstall is off while these tests run.
+        /// </summary>
+        sealed class UiContext : SynchronizationContext
+        {
+            readonly System.Collections.Concurrent.ConcurrentQueue<Action> _posted = new System.Collections.Concurrent.ConcurrentQueue<Action>();
+            public override void Post(SendOrPostCallback d, object state) => _posted.Enqueue(() => d(state));
+            public void RunPosted()
+            {
+                Action posted;
+                while (_posted.TryDequeue(out posted)) posted();
+            }
+        }
 
         string Card => Path.Combine(_root, "card");
         string Out => Path.Combine(_root, "out");
@@ -31,7 +49,8 @@ namespace SureFile.Tests
         public TransferTests()
         {
             _saved = _fields.Select(f => f.GetValue(null)).ToArray();
-            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            WindowsFormsSynchronizationContext.AutoInstall = false;
+            SynchronizationContext.SetSynchronizationContext(_ui);
             Directory.CreateDirectory(Out);
             CameraPhoto.MakeCard(Card);
             CurrentConfig.DefaultDocDirectory = _root;
@@ -52,23 +71,25 @@ namespace SureFile.Tests
         {
             for (int i = 0; i < _fields.Length; i++) _fields[i].SetValue(null, _saved[i]);
             SynchronizationContext.SetSynchronizationContext(_context);
+            WindowsFormsSynchronizationContext.AutoInstall = true;
             CapturedImage.ListItem.Clear();
             Directory.Delete(_root, true);
         }
 
-        static void Pump(Func<bool> done)
+        void Pump(Func<bool> done)
         {
             var sw = Stopwatch.StartNew();
             while (!done())
             {
                 Assert.True(sw.ElapsedMilliseconds < 30000, "timed out");
+                _ui.RunPosted();
                 Application.DoEvents();
                 Thread.Sleep(20);
             }
         }
 
         /// <summary>Pushes one job and waits for its finish event, which must come back on this thread.</summary>
-        static int Run(Transfer transfer, string path, Job.TransferTypeEnum type = Job.TransferTypeEnum.InDirectoryFiles)
+        int Run(Transfer transfer, string path, Job.TransferTypeEnum type = Job.TransferTypeEnum.InDirectoryFiles)
         {
             int? count = null;
             int thread = -1;
@@ -94,10 +115,16 @@ namespace SureFile.Tests
             using (var frm = new FrmMain())
             {
                 File.Copy(Path.Combine(Card, "DCIM", "100CAMERA", "IMG_0001.JPG"), Path.Combine(watch, "IMG_0001.JPG"));
+                // the finish is the job's last post; xunit waits for every post before the next test
+                int? count = null;
+                ((Transfer)typeof(FrmMain).GetField("_Transfer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(frm))
+                    .OnTransferFinish += (s, d, c) => count = c;
                 typeof(FrmMain).GetMethod("fileSystemWatcher_Created", BindingFlags.NonPublic | BindingFlags.Instance)
                     .Invoke(frm, new object[] { null, new FileSystemEventArgs(WatcherChangeTypes.Created, watch, "IMG_0001.JPG") });
 
-                Pump(() => File.Exists(Photo(Day + "/001001_山田 太郎/2026-12-01 100001_Std.JPG")));
+                Pump(() => count.HasValue);
+                Assert.Equal(1, count);
+                Assert.True(File.Exists(Photo(Day + "/001001_山田 太郎/2026-12-01 100001_Std.JPG")));
             }
         }
 
